@@ -1,0 +1,23 @@
+using simaknext.Models;
+using System;
+using System.Collections.Generic;
+using System.Threading.Tasks;
+
+namespace simaknext.Services.JadwalKuliahUjian
+{
+    public interface IJadwalKuliahUjianService
+    {
+        /// <summary>
+        /// Returns both class and exam schedules for the given date.
+        /// </summary>
+        Task<Jadwal> GetJadwalKuliahUjianAsync(DateTime tanggal);
+        Task<List<GroupedJadwalItem>> GetJadwalKuliahSesemesterAsync();
+        /// <summary>
+        /// Supplies the active semester that the semester-wide schedule depends on.
+        /// </summary>
+        Task<SemesterInfo> GetSemesterAktifAsync();
+        Task<List<GroupedJadwalItem>> GetJadwalUjianTerdekatAsync();
+        Task<KalenderJadwalUjian> GetKalenderUjianTerdekatAsync();
+
+    }
+}
