@@ -15,7 +15,6 @@ using simaknext.Services.Authentication;
 using simaknext.Services.Nilai;
 using simaknext.Services.Alert;
 using simaknext.Services.CloudMessaging;
-using simaknext.Services.CrashLogs;
 using simaknext.Services.ECard;
 using simaknext.Services.Kehadiran;
 using simaknext.Services.KRS;
@@ -68,6 +67,7 @@ namespace simaknext
                 var rootPage = ((ViewNavigationService)NavigationService).SetRootPage(nameof(Login));
                 MainPage = rootPage;
             }
+            ApplyTheme();
         }
 
         private void RegisterServices()
@@ -133,10 +133,10 @@ namespace simaknext
             NavigationService.Configure("Login", typeof(Login));
             NavigationService.Configure("Profil", typeof(Profil));
             NavigationService.Configure("Dashboard", typeof(Dashboard));
-            NavigationService.Configure("Jadwal", typeof(Jadwal));
-            NavigationService.Configure("Nilai", typeof(Nilai));
+            NavigationService.Configure("Jadwal", typeof(Views.Jadwal));
+            NavigationService.Configure("Nilai", typeof(Views.Nilai));
             NavigationService.Configure("TabbedPageKehadiran", typeof(TabbedPageKehadiran));
-            NavigationService.Configure("KehadiranKuliah", typeof(KehadiranKuliah));
+            NavigationService.Configure("KehadiranKuliah", typeof(Views.KehadiranKuliah));
             NavigationService.Configure("KehadiranUjian", typeof(KehadiranUjian));
             NavigationService.Configure("MainDashboard", typeof(MainDashboard));
             NavigationService.Configure("AkademikMenu", typeof(AkademikMenu));

@@ -7,7 +7,6 @@ using Xamarin.Forms;
 using PropertyChanged;
 using simaknext.Models;
 using simaknext.Models.Perwalian;
-using simaknext.Services.Akademik;
 using simaknext.Services.Perwalian;
 
 namespace simaknext.ViewModels

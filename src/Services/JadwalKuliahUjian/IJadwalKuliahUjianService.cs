@@ -18,6 +18,11 @@ namespace simaknext.Services.JadwalKuliahUjian
         Task<SemesterInfo> GetSemesterAktifAsync();
         Task<List<GroupedJadwalItem>> GetJadwalUjianTerdekatAsync();
         Task<KalenderJadwalUjian> GetKalenderUjianTerdekatAsync();
+        /// <summary>
+        /// Sends the self-attendance for the item; returns the server's answer, and a refusal
+        /// throws with the server's text.
+        /// </summary>
+        Task<string> PresensiMandiri(JadwalItem jadwal);
 
     }
 }

@@ -1,0 +1,32 @@
+using System;
+
+namespace Models.KRS
+{
+    public class MahasiswaKrs
+    {
+        public string Nim { get; set; }
+        public string Nama { get; set; }
+        public string ProgramStudi { get; set; }
+        public KelompokStrata Strata { get; set; }
+        public int SemesterMahasiswa { get; set; }
+        public int SksMaksimum { get; set; }
+    }
+
+    /// <summary>
+    /// The semester the KRS is for, with the period in which it can be filled in.
+    /// </summary>
+    public class TahunSemesterKrs
+    {
+        public int TahunSemesterId { get; set; }
+        public string TahunAkademik { get; set; }
+        public string GanjilGenap { get; set; }
+        public DateTime TanggalMulai { get; set; }
+        public DateTime TanggalSelesai { get; set; }
+    }
+
+    public class BlokirKrs
+    {
+        public bool IsBlokir { get; set; }
+        public string Keterangan { get; set; }
+    }
+}

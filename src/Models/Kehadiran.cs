@@ -1,0 +1,76 @@
+using System;
+using System.Collections.Generic;
+
+namespace simaknext.Models
+{
+    /// <summary>
+    /// Attendance of one class of a course as the server sends it; after
+    /// ListKehadiran.GroupKehadiranMatakuliah, one course with its classes in ListKehadiranMatakuliah.
+    /// </summary>
+    public class KehadiranKuliah
+    {
+        public string KodeMk { get; set; }
+        public string NamaMk { get; set; }
+        public string JenisKelas { get; set; }
+        public string KelasParalel { get; set; }
+        public List<KehadiranItem> ListKehadiran { get; set; }
+        public List<KehadiranMatakuliah> ListKehadiranMatakuliah { get; set; }
+
+        public GroupedKehadiranKuliahItem ToGroupedKehadiranItem()
+        {
+            return new GroupedKehadiranKuliahItem(ListKehadiranMatakuliah ?? new List<KehadiranMatakuliah>())
+            {
+                HeaderKode = KodeMk,
+                HeaderNama = NamaMk
+            };
+        }
+    }
+
+    /// <summary>
+    /// One meeting; Kehadiran is a code of StatusAbsensi.Kepanjangan (H, I, S, A).
+    /// </summary>
+    public class KehadiranItem
+    {
+        public int Pertemuan { get; set; }
+        public DateTime Tanggal { get; set; }
+        public string Kehadiran { get; set; }
+    }
+
+    public class KehadiranMatakuliah
+    {
+        public string JenisKelas { get; set; }
+        public string KelasParalel { get; set; }
+        public int JumlahHadir { get; set; }
+        public int JumlahTidakHadir { get; set; }
+        public List<KehadiranItem> ListKehadiran { get; set; }
+    }
+
+    public class GroupedKehadiranKuliahItem : List<KehadiranMatakuliah>
+    {
+        public GroupedKehadiranKuliahItem(IEnumerable<KehadiranMatakuliah> items) : base(items)
+        {
+        }
+
+        public string HeaderKode { get; set; }
+        public string HeaderNama { get; set; }
+    }
+
+    public class KehadiranUjianItem
+    {
+        public string KodeMk { get; set; }
+        public string NamaMk { get; set; }
+        public string TipeUjian { get; set; }
+        public DateTime Tanggal { get; set; }
+        public string Kehadiran { get; set; }
+    }
+
+    public class GroupedKehadiranUjianItem : List<KehadiranUjianItem>
+    {
+        public GroupedKehadiranUjianItem(IEnumerable<KehadiranUjianItem> items) : base(items)
+        {
+        }
+
+        public string HeaderKode { get; set; }
+        public string HeaderNama { get; set; }
+    }
+}

@@ -1,0 +1,35 @@
+using System;
+using System.Collections.Generic;
+
+namespace simaknext.Models.Pembimbingan
+{
+    /// <summary>
+    /// JenisPembimbing holds one of the texts in Constants.JenisPembimbing.
+    /// </summary>
+    public class PembimbingItem
+    {
+        public int PegawaiId { get; set; }
+        public string NamaGelar { get; set; }
+        public bool IsPembimbingLuar { get; set; }
+        public int? Urutan { get; set; }
+        public string JenisPembimbing { get; set; }
+    }
+
+    public class GroupedPembimbingItem : List<PembimbingItem>
+    {
+        public GroupedPembimbingItem(IEnumerable<PembimbingItem> items) : base(items)
+        {
+        }
+
+        public string JenisPembimbing { get; set; }
+    }
+
+    public class PesanPembimbingan
+    {
+        public int Id { get; set; }
+        public int PegawaiId { get; set; }
+        public string Isi { get; set; }
+        public DateTime Waktu { get; set; }
+        public bool IsDariMahasiswa { get; set; }
+    }
+}

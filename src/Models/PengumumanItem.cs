@@ -1,0 +1,12 @@
+using System;
+
+namespace simaknext.Models
+{
+    public class PengumumanItem
+    {
+        public int Id { get; set; }
+        public string Judul { get; set; }
+        public string Isi { get; set; }
+        public DateTime Tanggal { get; set; }
+    }
+}

@@ -1,0 +1,23 @@
+using System;
+using simaknext.Constants;
+
+namespace simaknext.Models.Perwalian
+{
+    public class DataAkademikPerwalian
+    {
+        public int SemesterMahasiswa { get; set; }
+        public string NamaGelarPembimbingAkademik { get; set; }
+        public int SksMaksimum { get; set; }
+    }
+
+    /// <summary>
+    /// The period in which the advising form can be filled in.
+    /// </summary>
+    public class JadwalPerwalian
+    {
+        public DateTime TanggalMulai { get; set; }
+        public DateTime TanggalSelesai { get; set; }
+
+        public string FormatRentangTanggal => $"{TanggalConstant.ToSimpleDateFormat(TanggalMulai)} - {TanggalConstant.ToSimpleDateFormat(TanggalSelesai)}";
+    }
+}

@@ -1,0 +1,11 @@
+namespace simaknext.Models.Perwalian
+{
+    public class MataKuliahTersediaItem
+    {
+        public int KurikulumId { get; set; }
+        public string Kode { get; set; }
+        public string Nama { get; set; }
+        public int Sks { get; set; }
+        public string StatusMataKuliah { get; set; }
+    }
+}

@@ -1,0 +1,16 @@
+using System;
+using System.Threading.Tasks;
+
+namespace simaknext.Services.Navigation
+{
+    /// <summary>
+    /// Pages are opened by key; each key is configured once with its page type.
+    /// </summary>
+    public interface INavigationService
+    {
+        void Configure(string pageKey, Type pageType);
+        Task NavigateAsync(string pageKey, bool animated = true);
+        Task NavigateAsync(string pageKey, object parameter, bool animated = true);
+        Task RemovePageFromBackStackAsync(string pageKey);
+    }
+}

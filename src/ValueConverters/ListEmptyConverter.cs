@@ -1,0 +1,39 @@
+using System;
+using System.Collections;
+using System.Globalization;
+using Xamarin.Forms;
+
+namespace simaknext.ValueConverters
+{
+    /// <summary>
+    /// True when the bound list is null or has no items.
+    /// </summary>
+    public class ListEmptyConverter : IValueConverter
+    {
+        public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
+        {
+            return !(value is IEnumerable list && list.GetEnumerator().MoveNext());
+        }
+
+        public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
+        {
+            throw new NotSupportedException();
+        }
+    }
+
+    /// <summary>
+    /// True when the bound list has at least one item.
+    /// </summary>
+    public class ListNotEmptyConverter : IValueConverter
+    {
+        public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
+        {
+            return value is IEnumerable list && list.GetEnumerator().MoveNext();
+        }
+
+        public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
+        {
+            throw new NotSupportedException();
+        }
+    }
+}

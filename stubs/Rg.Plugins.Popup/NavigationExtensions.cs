@@ -1,0 +1,26 @@
+// Stand-in for the Rg.Plugins.Popup package (not served here): only the members simaknext calls.
+using System.Linq;
+using System.Threading.Tasks;
+using Rg.Plugins.Popup.Pages;
+using Xamarin.Forms;
+
+namespace Rg.Plugins.Popup.Extensions
+{
+    public static class NavigationExtensions
+    {
+        // Shown over the current page on the modal stack; the platform sends Appearing.
+        public static async Task PushPopupAsync(this INavigation navigation, PopupPage page, bool animate = true)
+        {
+            await navigation.PushModalAsync(page, false);
+            await page.SendAppearingAnimationEnd();
+        }
+
+        public static async Task PopPopupAsync(this INavigation navigation, bool animate = true)
+        {
+            if (navigation.ModalStack.LastOrDefault() is PopupPage)
+            {
+                await navigation.PopModalAsync(false);
+            }
+        }
+    }
+}

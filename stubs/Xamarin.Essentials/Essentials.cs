@@ -1,0 +1,228 @@
+// Stand-in for Xamarin.Essentials (the device; the served one throws on netstandard): only the members simaknext calls.
+// What the device answers is static state that the host sets and reads.
+using System;
+using System.Collections.Concurrent;
+using System.Collections.Generic;
+using System.Threading.Tasks;
+using Xamarin.Forms;
+
+namespace Xamarin.Essentials
+{
+    public enum NetworkAccess
+    {
+        Unknown,
+        None,
+        Local,
+        ConstrainedInternet,
+        Internet
+    }
+
+    public static class Connectivity
+    {
+        public static NetworkAccess NetworkAccess { get; set; } = NetworkAccess.Internet;
+    }
+
+    public enum AppTheme
+    {
+        Unspecified,
+        Light,
+        Dark
+    }
+
+    public static class AppInfo
+    {
+        public static AppTheme RequestedTheme { get; set; } = AppTheme.Light;
+
+        public static string VersionString { get; set; } = "1.0.0";
+
+        public static string PackageName { get; set; } = "simaknext";
+    }
+
+    public enum PermissionStatus
+    {
+        Unknown,
+        Denied,
+        Disabled,
+        Granted,
+        Restricted
+    }
+
+    public static class Permissions
+    {
+        // Host side: the current status per permission type (absent: Granted, or Unknown when an answer is set).
+        public static ConcurrentDictionary<Type, PermissionStatus> Statuses { get; } = new ConcurrentDictionary<Type, PermissionStatus>();
+
+        // Host side: what the user answers when asked (absent: Granted).
+        public static ConcurrentDictionary<Type, PermissionStatus> Answers { get; } = new ConcurrentDictionary<Type, PermissionStatus>();
+
+        // Host side: the permission types the app asked the user for, in order.
+        public static ConcurrentQueue<Type> Requested { get; } = new ConcurrentQueue<Type>();
+
+        public abstract class BasePermission
+        {
+            public virtual Task<PermissionStatus> CheckStatusAsync()
+            {
+                var type = GetType();
+                if (Statuses.TryGetValue(type, out var status))
+                {
+                    return Task.FromResult(status);
+                }
+                return Task.FromResult(Answers.ContainsKey(type) ? PermissionStatus.Unknown : PermissionStatus.Granted);
+            }
+
+            public virtual Task<PermissionStatus> RequestAsync()
+            {
+                var type = GetType();
+                Requested.Enqueue(type);
+                var answer = Answers.TryGetValue(type, out var status) ? status : PermissionStatus.Granted;
+                Statuses[type] = answer;
+                return Task.FromResult(answer);
+            }
+        }
+
+        public class Camera : BasePermission
+        {
+        }
+
+        public class LocationWhenInUse : BasePermission
+        {
+        }
+    }
+
+    public static class Launcher
+    {
+        // Host side: every URI the app opened (lock it to read while the app runs).
+        public static List<string> OpenedUris { get; } = new List<string>();
+
+        public static Task<bool> TryOpenAsync(string uri)
+        {
+            lock (OpenedUris)
+            {
+                OpenedUris.Add(uri);
+            }
+            return Task.FromResult(true);
+        }
+
+        public static Task OpenAsync(string uri)
+        {
+            return TryOpenAsync(uri);
+        }
+
+        public static Task OpenAsync(Uri uri)
+        {
+            return TryOpenAsync(uri.ToString());
+        }
+    }
+
+    // Runs on the Xamarin.Forms main thread (inline when already on it).
+    public static class MainThread
+    {
+        public static void BeginInvokeOnMainThread(Action action)
+        {
+            if (Device.IsInvokeRequired)
+            {
+                Device.BeginInvokeOnMainThread(action);
+            }
+            else
+            {
+                action();
+            }
+        }
+
+        public static Task InvokeOnMainThreadAsync(Action action)
+        {
+            return InvokeOnMainThreadAsync(() =>
+            {
+                action();
+                return Task.CompletedTask;
+            });
+        }
+
+        public static Task InvokeOnMainThreadAsync(Func<Task> function)
+        {
+            if (!Device.IsInvokeRequired)
+            {
+                return function();
+            }
+            var done = new TaskCompletionSource<bool>();
+            Device.BeginInvokeOnMainThread(async () =>
+            {
+                try
+                {
+                    await function();
+                    done.SetResult(true);
+                }
+                catch (Exception e)
+                {
+                    done.SetException(e);
+                }
+            });
+            return done.Task;
+        }
+    }
+
+    public class Location
+    {
+        public Location()
+        {
+        }
+
+        public Location(double latitude, double longitude)
+        {
+            Latitude = latitude;
+            Longitude = longitude;
+        }
+
+        public double Latitude { get; set; }
+
+        public double Longitude { get; set; }
+    }
+
+    public enum GeolocationAccuracy
+    {
+        Default,
+        Lowest,
+        Low,
+        Medium,
+        High,
+        Best
+    }
+
+    public class GeolocationRequest
+    {
+        public GeolocationRequest()
+        {
+        }
+
+        public GeolocationRequest(GeolocationAccuracy accuracy)
+        {
+            DesiredAccuracy = accuracy;
+        }
+
+        public GeolocationRequest(GeolocationAccuracy accuracy, TimeSpan timeout)
+        {
+            DesiredAccuracy = accuracy;
+            Timeout = timeout;
+        }
+
+        public GeolocationAccuracy DesiredAccuracy { get; set; }
+
+        public TimeSpan Timeout { get; set; }
+    }
+
+    public static class Geolocation
+    {
+        // Host side: the device's fix; null means none.
+        public static Location Current { get; set; }
+
+        public static Task<Location> GetLastKnownLocationAsync()
+        {
+            return Task.FromResult(Current);
+        }
+
+        public static Task<Location> GetLocationAsync(GeolocationRequest request)
+        {
+            return Task.FromResult(Current);
+        }
+    }
+}
