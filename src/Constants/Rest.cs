@@ -22,5 +22,6 @@ namespace simaknext.Constants
         public const string KlinikWebViewUrl = "https://klinik-mobile.campus.example";
         public const string CashlessWebViewUrl = "https://cashless.campus.example";
         public const string LogAktivitasWebViewUrl = "https://laporaktivitas.campus.example";
+        public const string BusTrackingWebViewUrl = "https://bustracking.campus.example";
     }
 }

@@ -1,0 +1,26 @@
+using System;
+using simaknext.Constants;
+
+namespace simaknext.Models
+{
+    /// <summary>
+    /// The student's data as IOrangService returns it; the personal fields are empty when the
+    /// campus has none on record.
+    /// </summary>
+    public class Mahasiswa
+    {
+        public string Nim { get; set; }
+        public string Nama { get; set; }
+        public string ProgramStudi { get; set; }
+        public int Angkatan { get; set; }
+        public string Email { get; set; }
+        public string TempatLahir { get; set; }
+        public DateTime? TanggalLahir { get; set; }
+        public string Alamat { get; set; }
+        public string NoHp { get; set; }
+
+        public string FormatTempatTanggalLahir => TanggalLahir == null
+            ? TempatLahir
+            : $"{TempatLahir}, {TanggalConstant.ToSimpleDateFormat(TanggalLahir)}";
+    }
+}

@@ -1,0 +1,62 @@
+using System;
+using System.Threading.Tasks;
+using PropertyChanged;
+using simaknext.Models;
+using simaknext.Services.Authentication;
+using simaknext.Services.Navigation;
+using simaknext.Services.Orang;
+using Xamarin.Forms;
+
+namespace simaknext.ViewModels
+{
+    [AddINotifyPropertyChangedInterface]
+    public class ProfilViewModel
+    {
+        private readonly IOrangService _orangService;
+        private readonly IAuthenticationService _authenticationService;
+
+        public ProfilViewModel(IOrangService orangService, IAuthenticationService authenticationService)
+        {
+            _orangService = orangService;
+            _authenticationService = authenticationService;
+        }
+
+        /// <summary>
+        /// Null until LoadData succeeds.
+        /// </summary>
+        public Mahasiswa Mahasiswa { get; set; }
+
+        public bool IsBusy { get; set; }
+
+        public async Task LoadData()
+        {
+            IsBusy = true;
+
+            try
+            {
+                Mahasiswa = await _orangService.GetProfilSayaAsync();
+            }
+            catch (Exception)
+            {
+                Device.BeginInvokeOnMainThread(async () =>
+                {
+                    await Application.Current.MainPage.DisplayAlert("Error", "Error saat memuat data", "OK");
+                });
+            }
+
+            IsBusy = false;
+        }
+
+        /// <summary>
+        /// Login becomes the root of a new navigation stack, so no page of the signed-in student
+        /// stays under it.
+        /// </summary>
+        public Command LogoutCommand =>
+            new Command(async () =>
+            {
+                await _authenticationService.Logout();
+                Application.Current.MainPage = ((ViewNavigationService)App.NavigationService).SetRootPage("Login");
+                App.ApplyTheme();
+            });
+    }
+}
