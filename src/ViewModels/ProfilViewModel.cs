@@ -56,7 +56,6 @@ namespace simaknext.ViewModels
             {
                 await _authenticationService.Logout();
                 Application.Current.MainPage = ((ViewNavigationService)App.NavigationService).SetRootPage("Login");
-                App.ApplyTheme();
             });
     }
 }
