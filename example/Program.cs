@@ -5,6 +5,7 @@ using FormsHost;
 
 Host.Init();
 Host.PageShown += page => Console.WriteLine($"PAGE: {page.GetType().Name} \"{page.Title}\"");
+if (Environment.GetEnvironmentVariable("EXAMPLE_OFFLINE") == "1") Xamarin.Essentials.Connectivity.NetworkAccess = Xamarin.Essentials.NetworkAccess.None;
 Host.Start(() => new simaknext.App());
 
 // Runs until Enter/EOF (interactive), Ctrl+C, or EXAMPLE_SECONDS if set.
