@@ -45,12 +45,16 @@ namespace simaknext.Tests
             return App;
         }
 
-        // Caches a login for the student as the Login page would, then starts the app.
+        // Caches a login for the student as the Login page would, starts the app and waits until
+        // the Login page has gone on to MainDashboard.
         protected async Task<App> StartLoggedIn(string nim = "2201001", string password = "rahasia1")
         {
             var cache = new Cache();
             await new LoginLDAP(new RequestProvider(cache), cache, null).Login(nim, password);
-            return Start();
+            Start();
+            WaitFor(() => App.MainPage is NavigationPage nav && nav.Navigation.NavigationStack.Count == 1
+                && nav.CurrentPage is Views.MainDashboard, "MainDashboard not the only page");
+            return App;
         }
 
         protected Task Navigate(string pageKey, object parameter = null) =>
