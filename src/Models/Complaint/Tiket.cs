@@ -19,6 +19,7 @@ namespace simaknext.Models.Complaint
         public string FormatTanggal => TanggalConstant.ToSimpleDateFormat(Tanggal);
         public string FormatIconTanggapan => JumlahTanggapan > 0 ? "ion-chatbubble-working" : "ion-chatbubble";
         public string FormatStatus => Status?.ToUpper();
+        public bool IsSelesai => Status == nameof(WarnaStatusTiket.Selesai);
         public Color WarnaStatus => Color.FromHex(Status switch
         {
             nameof(WarnaStatusTiket.Diproses) => WarnaStatusTiket.Diproses,
@@ -39,5 +40,7 @@ namespace simaknext.Models.Complaint
         public string Nama { get; set; }
         public string Isi { get; set; }
         public DateTime Tanggal { get; set; }
+
+        public string FormatTanggal => TanggalConstant.ToSimpleDateFormat(Tanggal) + " " + Tanggal.ToString("HH:mm");
     }
 }

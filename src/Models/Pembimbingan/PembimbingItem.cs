@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using simaknext.Constants;
 
 namespace simaknext.Models.Pembimbingan
 {
@@ -31,5 +32,7 @@ namespace simaknext.Models.Pembimbingan
         public string Isi { get; set; }
         public DateTime Waktu { get; set; }
         public bool IsDariMahasiswa { get; set; }
+
+        public string FormatWaktu => TanggalConstant.ToSimpleDateFormat(Waktu) + " " + Waktu.ToString("HH:mm");
     }
 }

@@ -1,0 +1,16 @@
+using System.Collections.Generic;
+using System.Threading.Tasks;
+using simaknext.Models.Pembimbingan;
+
+namespace simaknext.Services.Pembimbingan
+{
+    public interface IPembimbinganService
+    {
+        Task<List<GroupedPembimbingItem>> GetAllPembimbingSayaAsync();
+        Task<List<PesanPembimbingan>> GetPesanAsync(int pegawaiId);
+        /// <summary>
+        /// Answers the message as the server stored it.
+        /// </summary>
+        Task<PesanPembimbingan> KirimPesanAsync(int pegawaiId, string isi);
+    }
+}
