@@ -41,9 +41,13 @@ namespace simaknext.Tests
         {
             await _app.StopAsync();
             await _app.DisposeAsync();
-            if (Directory.Exists(CacheDir))
+            try
             {
                 Directory.Delete(CacheDir, true);
+            }
+            catch (IOException)
+            {
+                // The app of the test may still be writing its cache or Properties there.
             }
         }
     }
