@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using simaknext.Constants;
 
 namespace simaknext.Models
 {
@@ -34,6 +35,9 @@ namespace simaknext.Models
         public int Pertemuan { get; set; }
         public DateTime Tanggal { get; set; }
         public string Kehadiran { get; set; }
+
+        public string FormatTanggal => TanggalConstant.ToSimpleDateFormat(Tanggal);
+        public string FormatKehadiran => StatusAbsensi.Kepanjangan.TryGetValue(Kehadiran ?? "", out var teks) ? teks : Kehadiran;
     }
 
     public class KehadiranMatakuliah
@@ -43,6 +47,8 @@ namespace simaknext.Models
         public int JumlahHadir { get; set; }
         public int JumlahTidakHadir { get; set; }
         public List<KehadiranItem> ListKehadiran { get; set; }
+
+        public string FormatKelas => $"{JenisKelas} - Kelas {KelasParalel}";
     }
 
     public class GroupedKehadiranKuliahItem : List<KehadiranMatakuliah>
@@ -62,6 +68,9 @@ namespace simaknext.Models
         public string TipeUjian { get; set; }
         public DateTime Tanggal { get; set; }
         public string Kehadiran { get; set; }
+
+        public string FormatTanggal => TanggalConstant.ToSimpleDateFormat(Tanggal);
+        public string FormatKehadiran => StatusAbsensi.Kepanjangan.TryGetValue(Kehadiran ?? "", out var teks) ? teks : Kehadiran;
     }
 
     public class GroupedKehadiranUjianItem : List<KehadiranUjianItem>

@@ -8,11 +8,11 @@ namespace simaknext.Views {
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class Jadwal : ContentPage {
         /// <summary>
-        /// Static, so the view built here outlives this page and is reused by every later Jadwal
-        /// instance; its state carries over between visits.
+        /// Built on first selection and kept by this page, so switching back shows the loaded
+        /// list again.
         /// </summary>
-        private static JadwalKuliah _pageJadwalKuliah;
-        private static JadwalUjian _pageJadwalUjian;
+        private JadwalKuliah _pageJadwalKuliah;
+        private JadwalUjian _pageJadwalUjian;
         public Jadwal() {
             InitializeComponent();
             // Keeps content below the iOS notch and status bar.

@@ -29,6 +29,7 @@ namespace simaknext.Views
         /// </summary>
         protected override async void OnAppearing()
         {
+            ScanView.IsScanning = true;
             var viewModel = BindingContext as ScanPresensiKuliahViewModel;
             if (viewModel != null)
             {
@@ -39,6 +40,25 @@ namespace simaknext.Views
                     Location.Text = string.Format("{0:F3}, {1:F3}", viewModel.Location.Latitude, viewModel.Location.Longitude);
                 }
             }
+        }
+
+        protected override void OnDisappearing()
+        {
+            ScanView.IsScanning = false;
+        }
+
+        /// <summary>
+        /// The camera reports on its own thread. Analysing pauses until the answer to this code
+        /// has been shown, so one code is not sent again meanwhile.
+        /// </summary>
+        private void ScanView_OnScanResult(Result result)
+        {
+            Device.BeginInvokeOnMainThread(async () =>
+            {
+                ScanView.IsAnalyzing = false;
+                await ((ScanPresensiKuliahViewModel)BindingContext).KirimPresensi(result.Text);
+                ScanView.IsAnalyzing = true;
+            });
         }
     }
 }
