@@ -1,4 +1,5 @@
 using System;
+using simaknext.Constants;
 
 namespace simaknext.Models
 {
@@ -8,5 +9,7 @@ namespace simaknext.Models
         public string Judul { get; set; }
         public string Isi { get; set; }
         public DateTime Tanggal { get; set; }
+
+        public string FormatTanggal => TanggalConstant.ToSimpleDateFormat(Tanggal);
     }
 }

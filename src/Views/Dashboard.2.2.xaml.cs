@@ -10,16 +10,17 @@ using Plugin.Iconize;
 
 namespace simaknext.Views
 {
-	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class Dashboard : ContentPage
 	{
 		/// <summary>
 		/// Each schedule row is built in code, with a layout that depends on the attendance config
 		/// flags.
 		/// </summary>
-		public Dashboard()
+		private void SetTodayScheduleTemplate()
 		{
-			InitializeComponent();
+			// Uneven rows let each cell size to whichever layout it got.
+			TodayScheduleList.HasUnevenRows = true;
+			TodayScheduleList.BackgroundColor = Color.Transparent;
 			// The factory runs once per cell, so every view, config read and binding below is
 			// created per row.
 			TodayScheduleList.ItemTemplate = new DataTemplate(() =>
@@ -75,7 +76,7 @@ namespace simaknext.Views
 				atas7.SetBinding(Label.BackgroundColorProperty, "WarnaTipeKelas");
 				// Keeps the 77x25 badge at its size at the top instead of stretching over both
 				// rows.
-				StackLayout.SetVerticalOptions(atas7, LayoutOptions.Start);
+				atas7.VerticalOptions = LayoutOptions.Start;
 				atas7.WidthRequest = 77;
 				atas7.HeightRequest = 25;
 
@@ -224,13 +225,12 @@ namespace simaknext.Views
 					WidthRequest = 121,
 					HeightRequest = 40
 				};
-				TapGestureRecognizer tap = new TapGestureRecognizer
-				{
-					CommandParameter = ""
-				};
-				// This binding replaces the empty default, so the tap carries the row's
-				// IsPresensiMandiri value.
-				tap.SetBinding(TapGestureRecognizer.CommandParameterProperty, "IsPresensiMandiri");
+				TapGestureRecognizer tap = new TapGestureRecognizer();
+				tap.Tapped += PresensiMandiriClicked;
+				// The tap carries the row's JadwalItem; the button shows only on a row with
+				// IsPresensiMandiri.
+				tap.SetBinding(TapGestureRecognizer.CommandParameterProperty, ".");
+				button2.SetBinding(VisualElement.IsVisibleProperty, "IsPresensiMandiri");
 				button2.GestureRecognizers.Add(tap);
 				button2.SetBinding(Frame.BackgroundColorProperty, "WarnaTipeKelas");
 				Grid.SetColumn(button2, 2);
@@ -291,12 +291,8 @@ namespace simaknext.Views
 					HasShadow = false,
 					BackgroundColor = Color.Transparent
 				};
-				// Set inside the factory, so it is reapplied per cell. Uneven rows let each cell
-				// size to whichever layout it got.
-				TodayScheduleList.HasUnevenRows = true;
-				TodayScheduleList.BackgroundColor = Color.Transparent;
-
-				return valueFrame;
+				// A ListView cell must be a Cell.
+				return new ViewCell { View = valueFrame };
 			});
 		}
 	}

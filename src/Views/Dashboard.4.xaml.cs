@@ -3,11 +3,9 @@ using simaknext.Models;
 using simaknext.Services;
 using Xamarin.Essentials;
 using Xamarin.Forms;
-using Xamarin.Forms.PlatformConfiguration.iOSSpecific;
 using Xamarin.Forms.Xaml;
 
 namespace simaknext.Views {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class Dashboard : ContentPage {
         /// <summary>
         /// Each run of this lambda builds a fresh view tree for one item, so every card gets its

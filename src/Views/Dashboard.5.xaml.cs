@@ -1,21 +1,17 @@
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using simaknext.Manager;
 using simaknext.Models;
-using simaknext.Config;
 using FormsPlugin.Iconize;
 using Rg.Plugins.Popup.Extensions;
-using Akavache;
 using Xamarin.Essentials;
 using System.Net.Http;
 using Plugin.FirebasePushNotification;
 
 namespace simaknext.Views;
 
-[XamlCompilation(XamlCompilationOptions.Compile)]
 public partial class Dashboard : ContentPage
 {
-    private static DataTemplate CreateAssignmentItemTemplate()
+    internal static DataTemplate CreateAssignmentItemTemplate()
     {
         // The factory runs once per realized cell, so each cell gets its own views and recognizer.
         return new DataTemplate(() =>

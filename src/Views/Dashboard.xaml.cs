@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Threading.Tasks;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
@@ -25,6 +26,12 @@ namespace simaknext.Views
             _firstTime = true;
             
             InitializeComponent();
+            // The template has to be set before the view model is bound, because the date items
+            // come from that binding.
+            DateSelect.ItemTemplate = CreateDateSelectTemplate();
+            TugasList.ItemTemplate = CreateTugasCardTemplate();
+            QuizList.ItemTemplate = new DataTemplate(() => new TugasDataTemplate { root = this }.LoadDataTemplate());
+            SetTodayScheduleTemplate();
             this.BindingContext = TinyIoCContainer.Current.Resolve<DashboardViewModel>();
             Xamarin.Forms.PlatformConfiguration.iOSSpecific.Page.SetUseSafeArea(this.On<Xamarin.Forms.PlatformConfiguration.iOS>(), true);
             _tanggal = DateTime.Today;
@@ -99,6 +106,14 @@ namespace simaknext.Views
             if (BindingContext is DashboardViewModel dashboardViewModel)
             {
                 var buttonTanggalDashboard = (ButtonTanggalDashboard)((TapGestureRecognizer)((Frame)sender).GestureRecognizers[0]).CommandParameter;
+                // If no item is marked selected, the tap is ignored and nothing loads.
+                var prevSelected = dashboardViewModel.ButtonTanggal.FirstOrDefault(x => x.Selected);
+                if (prevSelected == null)
+                    return;
+                // Tapping the date that is already selected does nothing, so the same day's data is
+                // not fetched again.
+                if (prevSelected.Tanggal == buttonTanggalDashboard.Tanggal)
+                    return;
 
                 dashboardViewModel.SwitchTanggal(buttonTanggalDashboard);
             }
@@ -118,7 +133,7 @@ namespace simaknext.Views
 
         private async void PresensiMandiriClicked(object sender, EventArgs e)
         {
-            var jadwal = (JadwalItem)((Button)sender).CommandParameter;
+            var jadwal = (JadwalItem)((TapGestureRecognizer)((Frame)sender).GestureRecognizers[0]).CommandParameter;
 
             // A TipeKelas starting with "U" opens the exam check-in; a null or other value falls
             // through to the lecture check-in.

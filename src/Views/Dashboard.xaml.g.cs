@@ -7,6 +7,8 @@ namespace simaknext.Views {
 
         private sealed partial class TugasDataTemplate {
 
+            internal Dashboard root;
+
             internal object LoadDataTemplate() {
                 ContentView tugasTemplate = new ContentView();
                 tugasTemplate.Padding = new Thickness(0, 0, 15, 0);

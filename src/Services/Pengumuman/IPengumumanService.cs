@@ -1,0 +1,16 @@
+using System.Collections.Generic;
+using System.Threading.Tasks;
+using simaknext.Models;
+
+namespace simaknext.Services.Pengumuman
+{
+    /// <summary>
+    /// The lists carry no Isi; GetPengumuman gives the full text.
+    /// </summary>
+    public interface IPengumumanService
+    {
+        Task<List<PengumumanItem>> GetTopNPengumuman(int n);
+        Task<List<PengumumanItem>> GetAllPengumuman();
+        Task<PengumumanItem> GetPengumuman(int id);
+    }
+}

@@ -1,0 +1,51 @@
+using System;
+using System.Threading.Tasks;
+using PropertyChanged;
+using simaknext.Models;
+using simaknext.Services.JadwalKuliahUjian;
+using Xamarin.Forms;
+
+namespace simaknext.ViewModels
+{
+    /// <summary>
+    /// Sends the self-attendance of one schedule item and keeps the server's answer: its success
+    /// text, or the refusal's message.
+    /// </summary>
+    [AddINotifyPropertyChangedInterface]
+    public abstract class PresensiMandiriViewModel
+    {
+        private readonly IJadwalKuliahUjianService _jadwalService;
+
+        protected PresensiMandiriViewModel(IJadwalKuliahUjianService jadwalService, JadwalItem jadwal)
+        {
+            _jadwalService = jadwalService;
+            Jadwal = jadwal;
+        }
+
+        public JadwalItem Jadwal { get; }
+        public bool IsSending { get; set; }
+        public string Pesan { get; set; }
+        public bool IsBerhasil { get; set; }
+        public bool IsGagal { get; set; }
+
+        public Command KirimCommand => new Command(async () => await Kirim());
+
+        public async Task Kirim()
+        {
+            IsSending = true;
+            try
+            {
+                Pesan = await _jadwalService.PresensiMandiri(Jadwal);
+                IsBerhasil = true;
+                IsGagal = false;
+            }
+            catch (Exception e)
+            {
+                Pesan = e.Message;
+                IsBerhasil = false;
+                IsGagal = true;
+            }
+            IsSending = false;
+        }
+    }
+}
