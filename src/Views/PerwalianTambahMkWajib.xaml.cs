@@ -10,7 +10,6 @@ namespace simaknext.Views
     using Xamarin.Forms;
     using Xamarin.Forms.Xaml;
 
-    [global::Xamarin.Forms.Xaml.XamlFilePathAttribute(@"Views/PerwalianTambahMkWajib.xaml")]
     public partial class PerwalianTambahMkWajib:global::Rg.Plugins.Popup.Pages.PopupPage
     {
         /// <summary>
@@ -66,7 +65,6 @@ namespace simaknext.Views
         }
     }
 
-    [global::Xamarin.Forms.Xaml.XamlFilePathAttribute(@"Views/PerwalianTambahMkSc.xaml")]
     public partial class PerwalianTambahMkSc : global::Rg.Plugins.Popup.Pages.PopupPage
     {
         private bool _isSending = false;
@@ -114,7 +112,6 @@ namespace simaknext.Views
 
 
 
-    [global::Xamarin.Forms.Xaml.XamlFilePathAttribute(@"Views/PerwalianInitialHelpScreen.xaml")]
     public partial class PerwalianInitialHelpScreen : global::Rg.Plugins.Popup.Pages.PopupPage
     {
 
@@ -126,6 +123,7 @@ namespace simaknext.Views
         {
             // Set only when the user closes the screen, not when it is shown.
             Application.Current.Properties["HelpSeen"] = true;
+            await Application.Current.SavePropertiesAsync();
             await Navigation.PopPopupAsync();
         }
     }

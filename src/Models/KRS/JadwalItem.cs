@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using simaknext.Constants;
 
 namespace Models.KRS
 {
@@ -16,6 +17,8 @@ namespace Models.KRS
         public TimeSpan JamMulai { get; set; }
         public TimeSpan JamSelesai { get; set; }
         public string Ruang { get; set; }
+
+        public string FormatHariJam => $"{TanggalConstant.HariFromNomor(Hari)} {JamMulai:hh\\:mm}-{JamSelesai:hh\\:mm}";
     }
 
     /// <summary>

@@ -7,8 +7,12 @@ namespace Models.KRS
         public string Kode { get; set; }
         public string Nama { get; set; }
         public int SksAngka { get; set; }
+        public int StatusMataKuliahId { get; set; }
         public string StatusMataKuliah { get; set; }
+        public int? DiplomaProgramKeahlianId { get; set; }
         public string KelasParalel { get; set; }
+
+        public string FormatKodeSksKelas => $"{Kode} | {SksAngka} SKS | Kelas {KelasParalel}";
     }
 
     public class KrsMahasiswaWrite

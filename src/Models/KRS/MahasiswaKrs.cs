@@ -1,4 +1,5 @@
 using System;
+using simaknext.Constants;
 
 namespace Models.KRS
 {
@@ -22,6 +23,9 @@ namespace Models.KRS
         public string GanjilGenap { get; set; }
         public DateTime TanggalMulai { get; set; }
         public DateTime TanggalSelesai { get; set; }
+
+        public string FormatSemesterTA => $"Semester {GanjilGenap} {TahunAkademik}";
+        public string FormatRentangTanggal => $"{TanggalConstant.ToSimpleDateFormat(TanggalMulai)} - {TanggalConstant.ToSimpleDateFormat(TanggalSelesai)}";
     }
 
     public class BlokirKrs

@@ -13,6 +13,8 @@ namespace Models.KRS
         public int? DiplomaProgramKeahlianId { get; set; }
         public bool IsDisarankan { get; set; }
         public string KeteranganDisarankan { get; set; }
+
+        public string FormatKodeSksStatus => $"{Kode} | {SksNama} | {StatusMataKuliah}";
     }
 
     public class MataKuliahDisarankanItem

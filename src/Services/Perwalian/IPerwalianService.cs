@@ -1,0 +1,27 @@
+using System.Collections.Generic;
+using System.Threading.Tasks;
+using simaknext.Models;
+using simaknext.Models.Perwalian;
+
+namespace simaknext.Services.Perwalian
+{
+    public interface IPerwalianService
+    {
+        /// <summary>
+        /// The semester whose advising form is open today; null when no period is open.
+        /// </summary>
+        Task<SemesterInfo> GetCurrentSemesterPerwalian();
+        Task<DataAkademikPerwalian> GetDataAkademikAsync(int tahunSemesterId);
+        Task<JadwalPerwalian> GetJadwalPerwalianAsync(int tahunSemesterId);
+        Task<List<MataKuliahDiambilItem>> GetMataKuliahDiambilSayaAsync(int tahunSemesterId);
+        Task<List<MataKuliahTersediaItem>> GetMataKuliahScTersediaSayaAsync(int tahunSemesterId);
+        Task<List<MataKuliahTersediaItem>> GetMataKuliahWajibTersediaSayaAsync(int tahunSemesterId);
+        Task AddMataKuliahSc(MataKuliahTersediaItem item);
+        Task AddMataKuliahWajib(MataKuliahTersediaItem item);
+        Task DeleteMataKuliah(int id);
+        /// <summary>
+        /// Tells the adviser the form is ready; returns the server's answer.
+        /// </summary>
+        Task<string> KirimNotifikasiPerwalian(int tahunSemesterId);
+    }
+}
