@@ -77,7 +77,7 @@ namespace simaknext.Tests
         {
             WaitFor(() => Host.Alerts.Any(a => a.Message?.Contains(messagePart) == true), "no alert with \"" + messagePart + "\"; alerts: "
                 + string.Join(" | ", Host.Alerts.Select(a => a.Message)));
-            return Host.Alerts.First(a => a.Message.Contains(messagePart));
+            return Host.Alerts.First(a => a.Message?.Contains(messagePart) == true);
         }
     }
 }
