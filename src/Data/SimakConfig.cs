@@ -2,19 +2,15 @@ using System.Collections.Generic;
 
 namespace simaknext.Data
 {
-    /// <summary>
-    /// The server's mobile config (feature flags such as "ab_PelaksanaanPresensi" = "ON"/"OFF"),
-    /// filled by the version check.
-    /// </summary>
+    // The server's mobile config (feature flags such as "ab_PelaksanaanPresensi" = "ON"/"OFF"),
+    // filled by the version check.
     public class SimakConfig
     {
         private Dictionary<string, string> _data = new Dictionary<string, string>();
 
         public static SimakConfig Instance { get; } = new SimakConfig();
 
-        /// <summary>
-        /// Null for a key the server did not send.
-        /// </summary>
+        // Null for a key the server did not send.
         public string GetData(string key)
         {
             return key != null && _data.TryGetValue(key, out var value) ? value : null;

@@ -5,10 +5,8 @@ using Xamarin.Forms;
 
 namespace simaknext.Models
 {
-    /// <summary>
-    /// One date chip on the Dashboard. Fody raises the change of the derived colours when
-    /// Selected changes, because their getters read it.
-    /// </summary>
+    // One date chip on the Dashboard. Fody raises the change of the derived colours when
+    // Selected changes, because their getters read it.
     [AddINotifyPropertyChangedInterface]
     public class ButtonTanggalDashboard
     {

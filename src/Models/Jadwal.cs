@@ -5,10 +5,8 @@ using Xamarin.Forms;
 
 namespace simaknext.Models
 {
-    /// <summary>
-    /// One day of the schedule: a dated day (today's or an exam day) or, in the semester
-    /// schedule, a weekday (Hari as in TanggalConstant, Senin = 1) with no Tanggal.
-    /// </summary>
+    // One day of the schedule: a dated day (today's or an exam day) or, in the semester
+    // schedule, a weekday (Hari as in TanggalConstant, Senin = 1) with no Tanggal.
     public class Jadwal
     {
         public int Hari { get; set; }
@@ -26,10 +24,8 @@ namespace simaknext.Models
         }
     }
 
-    /// <summary>
-    /// TipeKelas is the class type as the server names it ("Kuliah", "Praktikum", ...); exam
-    /// types start with "U" ("UTS", "UAS").
-    /// </summary>
+    // TipeKelas is the class type as the server names it ("Kuliah", "Praktikum", ...); exam
+    // types start with "U" ("UTS", "UAS").
     public class JadwalItem
     {
         public int JadwalId { get; set; }

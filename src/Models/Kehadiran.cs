@@ -4,10 +4,8 @@ using simaknext.Constants;
 
 namespace simaknext.Models
 {
-    /// <summary>
-    /// Attendance of one class of a course as the server sends it; after
-    /// ListKehadiran.GroupKehadiranMatakuliah, one course with its classes in ListKehadiranMatakuliah.
-    /// </summary>
+    // Attendance of one class of a course as the server sends it; after
+    // ListKehadiran.GroupKehadiranMatakuliah, one course with its classes in ListKehadiranMatakuliah.
     public class KehadiranKuliah
     {
         public string KodeMk { get; set; }
@@ -27,9 +25,7 @@ namespace simaknext.Models
         }
     }
 
-    /// <summary>
-    /// One meeting; Kehadiran is a code of StatusAbsensi.Kepanjangan (H, I, S, A).
-    /// </summary>
+    // One meeting; Kehadiran is a code of StatusAbsensi.Kepanjangan (H, I, S, A).
     public class KehadiranItem
     {
         public int Pertemuan { get; set; }

@@ -3,10 +3,8 @@ using simaknext.Constants;
 
 namespace simaknext.Models
 {
-    /// <summary>
-    /// The student's data as IOrangService returns it; the personal fields are empty when the
-    /// campus has none on record.
-    /// </summary>
+    // The student's data as IOrangService returns it; the personal fields are empty when the
+    // campus has none on record.
     public class Mahasiswa
     {
         public string Nim { get; set; }

@@ -3,9 +3,7 @@ using Xamarin.Forms;
 
 namespace simaknext.Models
 {
-    /// <summary>
-    /// The grades of one semester.
-    /// </summary>
+    // The grades of one semester.
     public class Nilai
     {
         public int TahunSemesterId { get; set; }

@@ -5,9 +5,7 @@ using Xamarin.Forms;
 
 namespace simaknext.ValueConverters
 {
-    /// <summary>
-    /// True when the bound list is null or has no items.
-    /// </summary>
+    // True when the bound list is null or has no items.
     public class ListEmptyConverter : IValueConverter
     {
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
@@ -21,9 +19,7 @@ namespace simaknext.ValueConverters
         }
     }
 
-    /// <summary>
-    /// True when the bound list has at least one item.
-    /// </summary>
+    // True when the bound list has at least one item.
     public class ListNotEmptyConverter : IValueConverter
     {
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)

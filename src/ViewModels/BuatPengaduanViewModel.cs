@@ -25,9 +25,7 @@ namespace simaknext.ViewModels
 
         public Command KirimCommand => new Command(async () => await Kirim());
 
-        /// <summary>
-        /// A sent complaint goes back to the list, which reloads.
-        /// </summary>
+        // A sent complaint goes back to the list, which reloads.
         public async Task Kirim()
         {
             if (string.IsNullOrWhiteSpace(Subjek) || string.IsNullOrWhiteSpace(Deskripsi))

@@ -9,10 +9,8 @@ using Xamarin.Forms;
 
 namespace simaknext.ViewModels
 {
-    /// <summary>
-    /// The adviser handed in may carry only PegawaiId, NamaGelar and Urutan (from a push
-    /// notification); the messages are loaded by PegawaiId.
-    /// </summary>
+    // The adviser handed in may carry only PegawaiId, NamaGelar and Urutan (from a push
+    // notification); the messages are loaded by PegawaiId.
     [AddINotifyPropertyChangedInterface]
     public class ChatPembimbinganViewModel
     {
@@ -51,9 +49,7 @@ namespace simaknext.ViewModels
             IsBusy = false;
         }
 
-        /// <summary>
-        /// An empty message is not sent.
-        /// </summary>
+        // An empty message is not sent.
         public async Task Kirim()
         {
             if (string.IsNullOrWhiteSpace(Pesan))
@@ -74,9 +70,7 @@ namespace simaknext.ViewModels
             IsSending = false;
         }
 
-        /// <summary>
-        /// A pushed message shows only in the chat with its adviser.
-        /// </summary>
+        // A pushed message shows only in the chat with its adviser.
         public void TerimaPesan(PesanPembimbingan pesan)
         {
             if (pesan.PegawaiId == Pembimbing.PegawaiId)

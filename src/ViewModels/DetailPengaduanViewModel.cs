@@ -8,10 +8,8 @@ using Xamarin.Forms;
 
 namespace simaknext.ViewModels
 {
-    /// <summary>
-    /// The ticket handed in may carry only its Id (from a push notification), so the detail is
-    /// always loaded by id.
-    /// </summary>
+    // The ticket handed in may carry only its Id (from a push notification), so the detail is
+    // always loaded by id.
     [AddINotifyPropertyChangedInterface]
     public class DetailPengaduanViewModel
     {

@@ -22,10 +22,8 @@ namespace simaknext.ViewModels
         public bool IsBusy { get; set; }
         public bool IsDoneLoadingAndEmpty { get; set; }
 
-        /// <summary>
-        /// Shows the cached card after trying to download a fresh one, so a failed download still
-        /// shows the last card.
-        /// </summary>
+        // Shows the cached card after trying to download a fresh one, so a failed download still
+        // shows the last card.
         public async Task LoadData()
         {
             IsBusy = true;

@@ -26,9 +26,7 @@ namespace simaknext.ViewModels
             IsInitializing = true;
         }
 
-        /// <summary>
-        /// Set by the pages that change a ticket, so the list reloads when it appears again.
-        /// </summary>
+        // Set by the pages that change a ticket, so the list reloads when it appears again.
         public static bool NeedToRefresh { get; set; }
 
         public List<Tiket> ListTiket { get; set; }

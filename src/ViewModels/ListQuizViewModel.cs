@@ -11,9 +11,7 @@ using Xamarin.Forms;
 
 namespace simaknext.ViewModels
 {
-    /// <summary>
-    /// Every quiz due from today on.
-    /// </summary>
+    // Every quiz due from today on.
     [AddINotifyPropertyChangedInterface]
     public class ListQuizViewModel
     {

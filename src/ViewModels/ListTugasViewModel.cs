@@ -11,9 +11,7 @@ using Xamarin.Forms;
 
 namespace simaknext.ViewModels
 {
-    /// <summary>
-    /// Every assignment due from today on.
-    /// </summary>
+    // Every assignment due from today on.
     [AddINotifyPropertyChangedInterface]
     public class ListTugasViewModel
     {

@@ -78,9 +78,7 @@ namespace simaknext.ViewModels
             IsInitializing = false;
         }
 
-        /// <summary>
-        /// The item is the row's MataKuliahDiambilItem, handed over by the page's context action.
-        /// </summary>
+        // The item is the row's MataKuliahDiambilItem, handed over by the page's context action.
         public async void Delete(object item)
         {
             var mataKuliah = (MataKuliahDiambilItem)item;

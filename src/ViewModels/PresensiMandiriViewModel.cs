@@ -7,10 +7,8 @@ using Xamarin.Forms;
 
 namespace simaknext.ViewModels
 {
-    /// <summary>
-    /// Sends the self-attendance of one schedule item and keeps the server's answer: its success
-    /// text, or the refusal's message.
-    /// </summary>
+    // Sends the self-attendance of one schedule item and keeps the server's answer: its success
+    // text, or the refusal's message.
     [AddINotifyPropertyChangedInterface]
     public abstract class PresensiMandiriViewModel
     {

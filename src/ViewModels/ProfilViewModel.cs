@@ -21,9 +21,7 @@ namespace simaknext.ViewModels
             _authenticationService = authenticationService;
         }
 
-        /// <summary>
-        /// Null until LoadData succeeds.
-        /// </summary>
+        // Null until LoadData succeeds.
         public Mahasiswa Mahasiswa { get; set; }
 
         public bool IsBusy { get; set; }
@@ -47,10 +45,8 @@ namespace simaknext.ViewModels
             IsBusy = false;
         }
 
-        /// <summary>
-        /// Login becomes the root of a new navigation stack, so no page of the signed-in student
-        /// stays under it.
-        /// </summary>
+        // Login becomes the root of a new navigation stack, so no page of the signed-in student
+        // stays under it.
         public Command LogoutCommand =>
             new Command(async () =>
             {

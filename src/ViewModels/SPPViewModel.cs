@@ -21,13 +21,9 @@ namespace simaknext.ViewModels
             IsInitializing = true;
         }
 
-        /// <summary>
-        /// One row per semester: billed, paid (old payments included), difference and L/BL.
-        /// </summary>
+        // One row per semester: billed, paid (old payments included), difference and L/BL.
         public List<ListTagihan> Summary { get; set; }
-        /// <summary>
-        /// The bill lines of each semester.
-        /// </summary>
+        // The bill lines of each semester.
         public List<GroupedSPPItem> Detail { get; set; }
 
         public bool IsInitializing { get; set; }

@@ -22,9 +22,7 @@ namespace simaknext.ViewModels
 
         public static bool UseFrontCamera { get; set; }
 
-        /// <summary>
-        /// Null until GetLocation has a fix.
-        /// </summary>
+        // Null until GetLocation has a fix.
         public Location Location { get; set; }
 
         public async Task GetLocation()
@@ -32,10 +30,8 @@ namespace simaknext.ViewModels
             Location = await Geolocation.GetLocationAsync(new GeolocationRequest(GeolocationAccuracy.Medium));
         }
 
-        /// <summary>
-        /// Sends the scanned code with the location and this device's id, then shows the server's
-        /// answer, or its refusal.
-        /// </summary>
+        // Sends the scanned code with the location and this device's id, then shows the server's
+        // answer, or its refusal.
         public async Task KirimPresensi(string kode)
         {
             string judul;

@@ -24,9 +24,7 @@ namespace simaknext.Views
             Task.Run(async () => await _viewModel.RefreshList());
         }
 
-        /// <summary>
-        /// App publishes the messages pushed while it runs; they reach the chat while it is shown.
-        /// </summary>
+        // App publishes the messages pushed while it runs; they reach the chat while it is shown.
         protected override void OnAppearing()
         {
             MessagingCenter.Subscribe<Application, PesanPembimbingan>(this, MCKey.NewRemoteMessage,

@@ -19,10 +19,8 @@ namespace simaknext.Views
             BindingContext = pengumuman;
         }
 
-        /// <summary>
-        /// The lists and a notification hand in no Isi (a notification only the Id), so the full
-        /// announcement is loaded by Id.
-        /// </summary>
+        // The lists and a notification hand in no Isi (a notification only the Id), so the full
+        // announcement is loaded by Id.
         protected override async void OnAppearing()
         {
             IsBusy = true;

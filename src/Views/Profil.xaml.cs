@@ -17,10 +17,8 @@ namespace simaknext.Views
             On<Xamarin.Forms.PlatformConfiguration.iOS>().SetUseSafeArea(true);
         }
 
-        /// <summary>
-        /// Loads on the first appearance of the tab, and again on a later one while nothing has
-        /// loaded.
-        /// </summary>
+        // Loads on the first appearance of the tab, and again on a later one while nothing has
+        // loaded.
         protected override void OnAppearing()
         {
             var viewModel = (ProfilViewModel)BindingContext;

@@ -29,24 +29,24 @@ namespace FormsHost
         static Application app;
         static List<Page> shown = new List<Page>();
 
-        /// <summary>Folder of the kept Application.Properties: $FORMSHOST_DATA, else a temp folder.</summary>
+        // Folder of the kept Application.Properties: $FORMSHOST_DATA, else a temp folder.
         public static string DataDirectory { get; set; } =
             Environment.GetEnvironmentVariable("FORMSHOST_DATA") is { Length: > 0 } d ? d : Path.Combine(Path.GetTempPath(), "formshost");
 
         public static string PropertiesFile => Path.Combine(DataDirectory, "properties.json");
 
-        /// <summary>Answers for alerts with an accept button (default false); 1-button alerts take none.</summary>
+        // Answers for alerts with an accept button (default false); 1-button alerts take none.
         public static ConcurrentQueue<bool> AlertAnswers { get; } = new ConcurrentQueue<bool>();
-        /// <summary>Buttons chosen in action sheets (default: the cancel button).</summary>
+        // Buttons chosen in action sheets (default: the cancel button).
         public static ConcurrentQueue<string> ActionSheetAnswers { get; } = new ConcurrentQueue<string>();
-        /// <summary>Texts entered in prompts (default null: cancelled).</summary>
+        // Texts entered in prompts (default null: cancelled).
         public static ConcurrentQueue<string> PromptAnswers { get; } = new ConcurrentQueue<string>();
 
         public static IReadOnlyList<AlertRecord> Alerts { get { lock (gate) return alerts.ToArray(); } }
         public static IReadOnlyList<Exception> Errors { get { lock (gate) return errors.ToArray(); } }
         public static IReadOnlyList<Uri> OpenedUris { get { lock (gate) return uris.ToArray(); } }
 
-        /// <summary>Raised on the UI thread when the page the user sees changes.</summary>
+        // Raised on the UI thread when the page the user sees changes.
         public static event Action<Page> PageShown;
 
         public static bool IsUiThread => Thread.CurrentThread == uiThread;
@@ -69,10 +69,10 @@ namespace FormsHost
             }
         }
 
-        /// <summary>Deletes the kept Application.Properties (an app already running keeps its copy).</summary>
+        // Deletes the kept Application.Properties (an app already running keeps its copy).
         public static void ResetData() => File.Delete(PropertiesFile);
 
-        /// <summary>Forgets alerts, errors, opened URIs and queued answers.</summary>
+        // Forgets alerts, errors, opened URIs and queued answers.
         public static void ClearRecords()
         {
             lock (gate) { alerts.Clear(); errors.Clear(); uris.Clear(); }
@@ -114,7 +114,7 @@ namespace FormsHost
             Console.WriteLine("OPENURI: " + uri);
         }
 
-        /// <summary>Runs f on the UI thread and returns its result (exceptions go to the caller).</summary>
+        // Runs f on the UI thread and returns its result (exceptions go to the caller).
         public static T Invoke<T>(Func<T> f)
         {
             Init();
@@ -130,7 +130,7 @@ namespace FormsHost
 
         public static void Invoke(Action action) => Invoke(() => { action(); return true; });
 
-        /// <summary>Starts f on the UI thread; the task ends when f's task does.</summary>
+        // Starts f on the UI thread; the task ends when f's task does.
         public static Task<T> RunOnUi<T>(Func<Task<T>> f)
         {
             Init();
@@ -145,7 +145,7 @@ namespace FormsHost
 
         public static Task RunOnUi(Func<Task> f) => RunOnUi(async () => { await f(); return true; });
 
-        /// <summary>Waits until the UI queue is empty; false on timeout. Call off the UI thread.</summary>
+        // Waits until the UI queue is empty; false on timeout. Call off the UI thread.
         public static bool WaitIdle(int timeoutMs = 10000)
         {
             var sw = Stopwatch.StartNew();
@@ -157,7 +157,7 @@ namespace FormsHost
             return false;
         }
 
-        /// <summary>Polls condition on the UI thread until true (exceptions count as false); false on timeout.</summary>
+        // Polls condition on the UI thread until true (exceptions count as false); false on timeout.
         public static bool WaitUntil(Func<bool> condition, int timeoutMs = 10000)
         {
             var sw = Stopwatch.StartNew();
@@ -174,10 +174,10 @@ namespace FormsHost
 
         // ---- lifecycle ----
 
-        /// <summary>The started application.</summary>
+        // The started application.
         public static Application App => app;
 
-        /// <summary>Makes app current, sends Start, then Appearing to the page shown.</summary>
+        // Makes app current, sends Start, then Appearing to the page shown.
         public static void Start(Application app) => Invoke(() =>
         {
             if (Host.app != null)
@@ -196,7 +196,7 @@ namespace FormsHost
             Update();
         });
 
-        /// <summary>Creates the application on the UI thread, then starts it.</summary>
+        // Creates the application on the UI thread, then starts it.
         public static T Start<T>(Func<T> create) where T : Application
         {
             var created = Invoke(create);
@@ -207,7 +207,7 @@ namespace FormsHost
         public static void Sleep() => Invoke(() => app?.SendSleep());
         public static void Resume() => Invoke(() => app?.SendResume());
 
-        /// <summary>The page the user sees: top modal, else MainPage, drilled through CurrentPage.</summary>
+        // The page the user sees: top modal, else MainPage, drilled through CurrentPage.
         public static Page CurrentPage => VisibleChain().LastOrDefault();
 
         static List<Page> VisibleChain()

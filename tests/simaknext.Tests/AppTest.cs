@@ -52,10 +52,13 @@ namespace simaknext.Tests
             var cache = new Cache();
             await new LoginLDAP(new RequestProvider(cache), cache, null).Login(nim, password);
             Start();
-            WaitFor(() => App.MainPage is NavigationPage nav && nav.Navigation.NavigationStack.Count == 1
-                && nav.CurrentPage is Views.MainDashboard, "MainDashboard not the only page");
+            WaitMainDashboard();
             return App;
         }
+
+        protected void WaitMainDashboard() =>
+            WaitFor(() => App.MainPage is NavigationPage nav && nav.Navigation.NavigationStack.Count == 1
+                && nav.CurrentPage is Views.MainDashboard, "MainDashboard not the only page");
 
         protected Task Navigate(string pageKey, object parameter = null) =>
             Host.RunOnUi(() => App.NavigationService.NavigateAsync(pageKey, parameter));

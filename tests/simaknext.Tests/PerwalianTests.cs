@@ -68,6 +68,7 @@ namespace simaknext.Tests
 
             // HelpSeen lasts across starts as a bool, so the help is not shown again.
             Start();
+            WaitMainDashboard();
             Assert.IsType<bool>(Host.Invoke(() => App.Properties["HelpSeen"]));
             await Navigate("Perwalian", new SemesterInfo { TahunSemesterId = 20242 });
             var again = Shown<Perwalian>(p => p.Title == "Perwalian Semester 6");

@@ -25,13 +25,6 @@ namespace simaknext.Tests
     {
         private Login ShownLogin() => Shown<Login>(page => !ViewModelOf<LoginPageViewModel>(page).IsLoading);
 
-        private NavigationPage OnMainDashboard()
-        {
-            WaitFor(() => App.MainPage is NavigationPage nav && nav.Navigation.NavigationStack.Count == 1 && nav.CurrentPage is MainDashboard,
-                "MainDashboard not the only page");
-            return (NavigationPage)App.MainPage;
-        }
-
         private static Task<string> StoredToken() => TinyIoCContainer.Current.Resolve<ICloudMessagingService>().GetStoredToken();
 
         [Fact]
@@ -109,7 +102,8 @@ namespace simaknext.Tests
                 viewModel.Password = "rahasia1";
                 viewModel.LoginCommand.Execute(null);
             });
-            var main = (MainDashboard)OnMainDashboard().CurrentPage;
+            WaitMainDashboard();
+            var main = (MainDashboard)((NavigationPage)App.MainPage).CurrentPage;
             foreach (var tab in main.Children)
             {
                 Host.Invoke(() => main.CurrentPage = tab);
@@ -121,14 +115,14 @@ namespace simaknext.Tests
 
             Host.WaitIdle();
             Start();
-            OnMainDashboard();
+            WaitMainDashboard();
         }
 
         [Fact]
         public async Task PushRegistersTheTokenAndOpensPagesByType()
         {
             await StartLoggedIn();
-            OnMainDashboard();
+            WaitMainDashboard();
 
             Host.Invoke(() => CrossFirebasePushNotification.Current.RefreshToken("token-baru"));
             WaitFor(() => Server.Store.Rows("tokenPerangkat", "2201001").Any(r => r["Token"]?.ToString() == "token-baru"),

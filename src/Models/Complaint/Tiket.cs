@@ -5,9 +5,7 @@ using Xamarin.Forms;
 
 namespace simaknext.Models.Complaint
 {
-    /// <summary>
-    /// Status is one of the names in WarnaStatusTiket: "Baru", "Diproses" or "Selesai".
-    /// </summary>
+    // Status is one of the names in WarnaStatusTiket: "Baru", "Diproses" or "Selesai".
     public class Tiket
     {
         public int Id { get; set; }

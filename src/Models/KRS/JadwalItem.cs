@@ -4,9 +4,7 @@ using simaknext.Constants;
 
 namespace Models.KRS
 {
-    /// <summary>
-    /// A class meeting of the KRS timetable; Hari as in TanggalConstant (Senin = 1).
-    /// </summary>
+    // A class meeting of the KRS timetable; Hari as in TanggalConstant (Senin = 1).
     public class JadwalItem
     {
         public int JadwalId { get; set; }
@@ -21,9 +19,7 @@ namespace Models.KRS
         public string FormatHariJam => $"{TanggalConstant.HariFromNomor(Hari)} {JamMulai:hh\\:mm}-{JamSelesai:hh\\:mm}";
     }
 
-    /// <summary>
-    /// The classes offered for one course: their meetings, told apart by KelasParalel.
-    /// </summary>
+    // The classes offered for one course: their meetings, told apart by KelasParalel.
     public class PilihanKelas
     {
         public int KurikulumId { get; set; }

@@ -13,9 +13,7 @@ namespace Models.KRS
         public int SksMaksimum { get; set; }
     }
 
-    /// <summary>
-    /// The semester the KRS is for, with the period in which it can be filled in.
-    /// </summary>
+    // The semester the KRS is for, with the period in which it can be filled in.
     public class TahunSemesterKrs
     {
         public int TahunSemesterId { get; set; }

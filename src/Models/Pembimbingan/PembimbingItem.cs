@@ -4,9 +4,7 @@ using simaknext.Constants;
 
 namespace simaknext.Models.Pembimbingan
 {
-    /// <summary>
-    /// JenisPembimbing holds one of the texts in Constants.JenisPembimbing.
-    /// </summary>
+    // JenisPembimbing holds one of the texts in Constants.JenisPembimbing.
     public class PembimbingItem
     {
         public int PegawaiId { get; set; }

@@ -10,9 +10,7 @@ namespace simaknext.Models.Perwalian
         public int SksMaksimum { get; set; }
     }
 
-    /// <summary>
-    /// The period in which the advising form can be filled in.
-    /// </summary>
+    // The period in which the advising form can be filled in.
     public class JadwalPerwalian
     {
         public DateTime TanggalMulai { get; set; }

@@ -4,9 +4,7 @@ using Xamarin.Forms;
 
 namespace simaknext.Models.Perwalian
 {
-    /// <summary>
-    /// A course on the advising form. IsApproved is null while the adviser has not decided.
-    /// </summary>
+    // A course on the advising form. IsApproved is null while the adviser has not decided.
     public class MataKuliahDiambilItem
     {
         public int Id { get; set; }

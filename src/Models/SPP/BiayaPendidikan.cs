@@ -8,10 +8,8 @@ namespace simaknext.Models.SPP
         public List<PembayaranLama> ListPembayaranLama { get; set; }
     }
 
-    /// <summary>
-    /// A bill line as the server sends it; ListSPP also uses it for a semester summary
-    /// (Selisih, Keterangan "L"/"BL") and for a semester with its lines in DetailTagihan.
-    /// </summary>
+    // A bill line as the server sends it; ListSPP also uses it for a semester summary
+    // (Selisih, Keterangan "L"/"BL") and for a semester with its lines in DetailTagihan.
     public class ListTagihan
     {
         public string Semester { get; set; }
@@ -28,9 +26,7 @@ namespace simaknext.Models.SPP
         }
     }
 
-    /// <summary>
-    /// A payment recorded in the old system, counted towards its semester's bills.
-    /// </summary>
+    // A payment recorded in the old system, counted towards its semester's bills.
     public class PembayaranLama
     {
         public string Semester { get; set; }

@@ -6,10 +6,8 @@ using Newtonsoft.Json;
 
 namespace simaknext.Services.BlobCache
 {
-    /// <summary>
-    /// One file per key, so entries outlive the app. The folder is SIMAK_CACHE_DIR when set,
-    /// else simaknext/cache under the local application data.
-    /// </summary>
+    // One file per key, so entries outlive the app. The folder is SIMAK_CACHE_DIR when set,
+    // else simaknext/cache under the local application data.
     public class Cache : ICache
     {
         private static readonly object Kunci = new object();

@@ -27,9 +27,7 @@ namespace simaknext.Services.CloudMessaging
             return _cache.GetObject<string>(KunciToken);
         }
 
-        /// <summary>
-        /// A device without a token yet has nothing to register.
-        /// </summary>
+        // A device without a token yet has nothing to register.
         public Task RegisterToken(string token, string application, string platform)
         {
             return string.IsNullOrEmpty(token)

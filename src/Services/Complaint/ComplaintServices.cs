@@ -6,10 +6,8 @@ using simaknext.Services.RequestProvider;
 
 namespace simaknext.Services.Complaint
 {
-    /// <summary>
-    /// A refused request throws with the server's message, so the posts answer true when they
-    /// return.
-    /// </summary>
+    // A refused request throws with the server's message, so the posts answer true when they
+    // return.
     public class ComplaintServices : IComplaintServices
     {
         private readonly IRequestProvider _requestProvider;

@@ -7,10 +7,8 @@ using simaknext.Services.RequestProvider;
 
 namespace simaknext.Services.ECard
 {
-    /// <summary>
-    /// The card image is kept as a raw cache entry, so the last downloaded card stays available
-    /// without network.
-    /// </summary>
+    // The card image is kept as a raw cache entry, so the last downloaded card stays available
+    // without network.
     public class ECardService : IECardService
     {
         private const string KunciECard = "ECARD";
@@ -23,9 +21,7 @@ namespace simaknext.Services.ECard
             _cache = cache;
         }
 
-        /// <summary>
-        /// False when the download fails; the cached card, if any, is left as it was.
-        /// </summary>
+        // False when the download fails; the cached card, if any, is left as it was.
         public async Task<bool> DownloadAndCache()
         {
             try

@@ -8,9 +8,7 @@ using simaknext.Services.RequestProvider;
 
 namespace simaknext.Services.ELearning
 {
-    /// <summary>
-    /// "tanggal" asks for that day only, "mulai" for that day and after.
-    /// </summary>
+    // "tanggal" asks for that day only, "mulai" for that day and after.
     public class ELearningService : IELearningService
     {
         private readonly IRequestProvider _requestProvider;

@@ -24,9 +24,7 @@ namespace simaknext.Services.JadwalKuliahUjian
             return _requestProvider.GetAsync<Jadwal>(Rest.RestUrl + "jadwal?tanggal=" + tanggal.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture));
         }
 
-        /// <summary>
-        /// The server sends one Jadwal per weekday; each becomes a group headed by its day name.
-        /// </summary>
+        // The server sends one Jadwal per weekday; each becomes a group headed by its day name.
         public async Task<List<GroupedJadwalItem>> GetJadwalKuliahSesemesterAsync()
         {
             var perHari = await _requestProvider.GetAsync<List<Jadwal>>(Rest.RestUrl + "jadwal/kuliah");
@@ -38,9 +36,7 @@ namespace simaknext.Services.JadwalKuliahUjian
             return _requestProvider.GetAsync<SemesterInfo>(Rest.RestUrl + "semester/aktif");
         }
 
-        /// <summary>
-        /// One group per exam date; an exam held in several rooms becomes one item.
-        /// </summary>
+        // One group per exam date; an exam held in several rooms becomes one item.
         public async Task<List<GroupedJadwalItem>> GetJadwalUjianTerdekatAsync()
         {
             var perTanggal = await _requestProvider.GetAsync<List<Jadwal>>(Rest.RestUrl + "jadwal/ujian");

@@ -7,15 +7,11 @@ namespace simaknext.Services.Kehadiran
 {
     public interface IKehadiranService
     {
-        /// <summary>
-        /// One group per course, one item per class type with its present and absent counts.
-        /// </summary>
+        // One group per course, one item per class type with its present and absent counts.
         Task<List<GroupedKehadiranKuliahItem>> GetKehadiranKuliahAsync();
         Task<List<GroupedKehadiranUjianItem>> GetKehadiranUjianAsync();
-        /// <summary>
-        /// Sends a scanned attendance code; returns the server's answer, and a refusal throws
-        /// with the server's text.
-        /// </summary>
+        // Sends a scanned attendance code; returns the server's answer, and a refusal throws
+        // with the server's text.
         Task<string> PresensiKuliah(string kode, Location location, string deviceId);
     }
 }

@@ -3,9 +3,7 @@ using System.Threading.Tasks;
 
 namespace simaknext.Services.Navigation
 {
-    /// <summary>
-    /// Pages are opened by key; each key is configured once with its page type.
-    /// </summary>
+    // Pages are opened by key; each key is configured once with its page type.
     public interface INavigationService
     {
         void Configure(string pageKey, Type pageType);

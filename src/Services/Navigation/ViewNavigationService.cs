@@ -7,10 +7,8 @@ using Xamarin.Forms;
 
 namespace simaknext.Services.Navigation
 {
-    /// <summary>
-    /// Pushes on the NavigationPage that SetRootPage made (or the one that is MainPage). Callers
-    /// are on the UI thread.
-    /// </summary>
+    // Pushes on the NavigationPage that SetRootPage made (or the one that is MainPage). Callers
+    // are on the UI thread.
     public class ViewNavigationService : INavigationService
     {
         private readonly Dictionary<string, Type> _halaman = new Dictionary<string, Type>();
@@ -55,10 +53,8 @@ namespace simaknext.Services.Navigation
             return Task.CompletedTask;
         }
 
-        /// <summary>
-        /// A page with a constructor taking the parameter's type gets the parameter; the others
-        /// are built with no argument.
-        /// </summary>
+        // A page with a constructor taking the parameter's type gets the parameter; the others
+        // are built with no argument.
         private Page BuatHalaman(string pageKey, object parameter)
         {
             var type = _halaman[pageKey];

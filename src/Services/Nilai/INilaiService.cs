@@ -6,13 +6,9 @@ namespace simaknext.Services.Nilai
 {
     public interface INilaiService
     {
-        /// <summary>
-        /// The grades grouped per semester, each group with that semester's IP.
-        /// </summary>
+        // The grades grouped per semester, each group with that semester's IP.
         Task<List<GroupedNilaiItem>> GetTranskripAsync();
-        /// <summary>
-        /// The totals of the transcript: Ipk and JumlahSks over every semester.
-        /// </summary>
+        // The totals of the transcript: Ipk and JumlahSks over every semester.
         Task<IndeksPrestasiItem> GetIndeksPrestasiKumulatifAsync();
     }
 }

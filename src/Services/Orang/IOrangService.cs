@@ -5,9 +5,7 @@ namespace simaknext.Services.Orang
 {
     public interface IOrangService
     {
-        /// <summary>
-        /// The signed-in student's data.
-        /// </summary>
+        // The signed-in student's data.
         Task<Mahasiswa> GetProfilSayaAsync();
     }
 }

@@ -8,9 +8,7 @@ namespace simaknext.Services.Pembimbingan
     {
         Task<List<GroupedPembimbingItem>> GetAllPembimbingSayaAsync();
         Task<List<PesanPembimbingan>> GetPesanAsync(int pegawaiId);
-        /// <summary>
-        /// Answers the message as the server stored it.
-        /// </summary>
+        // Answers the message as the server stored it.
         Task<PesanPembimbingan> KirimPesanAsync(int pegawaiId, string isi);
     }
 }

@@ -4,9 +4,7 @@ using simaknext.Models;
 
 namespace simaknext.Services.Pengumuman
 {
-    /// <summary>
-    /// The lists carry no Isi; GetPengumuman gives the full text.
-    /// </summary>
+    // The lists carry no Isi; GetPengumuman gives the full text.
     public interface IPengumumanService
     {
         Task<List<PengumumanItem>> GetTopNPengumuman(int n);

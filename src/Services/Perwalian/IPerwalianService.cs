@@ -7,9 +7,7 @@ namespace simaknext.Services.Perwalian
 {
     public interface IPerwalianService
     {
-        /// <summary>
-        /// The semester whose advising form is open today; null when no period is open.
-        /// </summary>
+        // The semester whose advising form is open today; null when no period is open.
         Task<SemesterInfo> GetCurrentSemesterPerwalian();
         Task<DataAkademikPerwalian> GetDataAkademikAsync(int tahunSemesterId);
         Task<JadwalPerwalian> GetJadwalPerwalianAsync(int tahunSemesterId);
@@ -19,9 +17,7 @@ namespace simaknext.Services.Perwalian
         Task AddMataKuliahSc(MataKuliahTersediaItem item);
         Task AddMataKuliahWajib(MataKuliahTersediaItem item);
         Task DeleteMataKuliah(int id);
-        /// <summary>
-        /// Tells the adviser the form is ready; returns the server's answer.
-        /// </summary>
+        // Tells the adviser the form is ready; returns the server's answer.
         Task<string> KirimNotifikasiPerwalian(int tahunSemesterId);
     }
 }

@@ -2,10 +2,8 @@ using System.Threading.Tasks;
 
 namespace simaknext.Services.RequestProvider
 {
-    /// <summary>
-    /// JSON over HTTP with the signed-in student's token. A refused request throws an Exception
-    /// carrying the server's message.
-    /// </summary>
+    // JSON over HTTP with the signed-in student's token. A refused request throws an Exception
+    // carrying the server's message.
     public interface IRequestProvider
     {
         Task<T> GetAsync<T>(string uri);

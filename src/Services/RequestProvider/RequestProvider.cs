@@ -81,10 +81,8 @@ namespace simaknext.Services.RequestProvider
             }
         }
 
-        /// <summary>
-        /// With SIMAK_SERVER set (e.g. http://127.0.0.1:5080), keeps the path and query and
-        /// sends them to that origin instead.
-        /// </summary>
+        // With SIMAK_SERVER set (e.g. http://127.0.0.1:5080), keeps the path and query and
+        // sends them to that origin instead.
         private static Uri Alamat(string uri)
         {
             var server = Environment.GetEnvironmentVariable("SIMAK_SERVER");
@@ -92,9 +90,7 @@ namespace simaknext.Services.RequestProvider
             return string.IsNullOrEmpty(server) ? asli : new Uri(new Uri(server), asli.PathAndQuery);
         }
 
-        /// <summary>
-        /// The "message" of a JSON error body, else the raw body; null when empty.
-        /// </summary>
+        // The "message" of a JSON error body, else the raw body; null when empty.
         private static string PesanServer(byte[] isi)
         {
             var teks = Encoding.UTF8.GetString(isi);

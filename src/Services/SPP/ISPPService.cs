@@ -5,9 +5,7 @@ namespace simaknext.Services.SPP
 {
     public interface ISPPService
     {
-        /// <summary>
-        /// Every bill line of the student and the payments recorded in the old system.
-        /// </summary>
+        // Every bill line of the student and the payments recorded in the old system.
         Task<BiayaPendidikan> GetBiayaPendidikanAsync();
     }
 }

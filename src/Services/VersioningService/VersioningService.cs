@@ -42,9 +42,7 @@ namespace simaknext.Services.VersioningService
             }
         }
 
-        /// <summary>
-        /// Compares dotted numbers part by part, a missing part counting as 0 ("1.0" = "1.0.0").
-        /// </summary>
+        // Compares dotted numbers part by part, a missing part counting as 0 ("1.0" = "1.0.0").
         private static bool LebihLama(string versi, string minimum)
         {
             int[] Angka(string teks) => (teks ?? "").Split('.').Select(bagian => int.TryParse(bagian, out var n) ? n : 0).ToArray();

@@ -49,9 +49,7 @@ namespace simaknext.ViewModels.KRS
             IsBusy = false;
         }
 
-        /// <summary>
-        /// Goes on to the KRS only once the block check has answered and found no block.
-        /// </summary>
+        // Goes on to the KRS only once the block check has answered and found no block.
         public Command LanjutCommand => new Command(async () =>
         {
             if (Blokir == null)

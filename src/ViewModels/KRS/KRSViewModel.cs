@@ -16,9 +16,7 @@ namespace simaknext.ViewModels.KRS
         private readonly IKRSService _krsService;
         private readonly INavigationService _navigationService;
 
-        /// <summary>
-        /// Set after the KRS changed elsewhere; the KRS page reloads when it next appears.
-        /// </summary>
+        // Set after the KRS changed elsewhere; the KRS page reloads when it next appears.
         public static bool NeedToRefresh { get; set; }
 
         public KRSViewModel(IKRSService krsService, INavigationService navigationService)
@@ -103,10 +101,8 @@ namespace simaknext.ViewModels.KRS
             IsInitializing = false;
         }
 
-        /// <summary>
-        /// The class (KelasParalel) the student picks from the course's classes; null when
-        /// cancelled or when they cannot be loaded.
-        /// </summary>
+        // The class (KelasParalel) the student picks from the course's classes; null when
+        // cancelled or when they cannot be loaded.
         public static async Task<string> PilihKelas(IKRSService krsService, int kurikulumId, int statusMkId, int? diplomaProgramKeahlianId)
         {
             try
