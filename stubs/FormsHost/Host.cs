@@ -13,8 +13,8 @@ using Xamarin.Forms.Internals;
 
 namespace FormsHost
 {
-    // Kind is "alert", "actionsheet" or "prompt"; for an action sheet Accept is the destruction button.
-    public sealed record AlertRecord(string Kind, string Title, string Message, string Accept, string Cancel, IReadOnlyList<string> Buttons);
+    // Kind is "alert" or "actionsheet".
+    public sealed record AlertRecord(string Kind, string Title, string Message);
 
     public static class Host
     {
@@ -23,28 +23,21 @@ namespace FormsHost
         static readonly BlockingCollection<Action> queue = new BlockingCollection<Action>();
         static readonly List<AlertRecord> alerts = new List<AlertRecord>();
         static readonly List<Exception> errors = new List<Exception>();
-        static readonly List<Uri> uris = new List<Uri>();
         static readonly HashSet<Page> watched = new HashSet<Page>();
         static Thread uiThread;
         static Application app;
         static List<Page> shown = new List<Page>();
 
-        // Folder of the kept Application.Properties: $FORMSHOST_DATA, else a temp folder.
         public static string DataDirectory { get; set; } =
             Environment.GetEnvironmentVariable("FORMSHOST_DATA") is { Length: > 0 } d ? d : Path.Combine(Path.GetTempPath(), "formshost");
 
         public static string PropertiesFile => Path.Combine(DataDirectory, "properties.json");
 
-        // Answers for alerts with an accept button (default false); 1-button alerts take none.
-        public static ConcurrentQueue<bool> AlertAnswers { get; } = new ConcurrentQueue<bool>();
         // Buttons chosen in action sheets (default: the cancel button).
         public static ConcurrentQueue<string> ActionSheetAnswers { get; } = new ConcurrentQueue<string>();
-        // Texts entered in prompts (default null: cancelled).
-        public static ConcurrentQueue<string> PromptAnswers { get; } = new ConcurrentQueue<string>();
 
         public static IReadOnlyList<AlertRecord> Alerts { get { lock (gate) return alerts.ToArray(); } }
         public static IReadOnlyList<Exception> Errors { get { lock (gate) return errors.ToArray(); } }
-        public static IReadOnlyList<Uri> OpenedUris { get { lock (gate) return uris.ToArray(); } }
 
         // Raised on the UI thread when the page the user sees changes.
         public static event Action<Page> PageShown;
@@ -65,23 +58,14 @@ namespace FormsHost
                 DependencyService.RegisterSingleton<IDeserializer>(new PropertiesStore());
                 MessagingCenter.Subscribe<Page, AlertArguments>(gate, Page.AlertSignalName, OnAlert);
                 MessagingCenter.Subscribe<Page, ActionSheetArguments>(gate, Page.ActionSheetSignalName, OnActionSheet);
-                MessagingCenter.Subscribe<Page, PromptArguments>(gate, Page.PromptSignalName, OnPrompt);
             }
         }
 
-        // Deletes the kept Application.Properties (an app already running keeps its copy).
-        public static void ResetData() => File.Delete(PropertiesFile);
-
-        // Forgets alerts, errors, opened URIs and queued answers.
         public static void ClearRecords()
         {
-            lock (gate) { alerts.Clear(); errors.Clear(); uris.Clear(); }
-            AlertAnswers.Clear();
+            lock (gate) { alerts.Clear(); errors.Clear(); }
             ActionSheetAnswers.Clear();
-            PromptAnswers.Clear();
         }
-
-        // ---- UI thread ----
 
         static void RunLoop()
         {
@@ -108,13 +92,6 @@ namespace FormsHost
             Console.WriteLine("FormsHost: unhandled exception on the UI thread: " + e);
         }
 
-        internal static void RecordUri(Uri uri)
-        {
-            lock (gate) uris.Add(uri);
-            Console.WriteLine("OPENURI: " + uri);
-        }
-
-        // Runs f on the UI thread and returns its result (exceptions go to the caller).
         public static T Invoke<T>(Func<T> f)
         {
             Init();
@@ -130,7 +107,6 @@ namespace FormsHost
 
         public static void Invoke(Action action) => Invoke(() => { action(); return true; });
 
-        // Starts f on the UI thread; the task ends when f's task does.
         public static Task<T> RunOnUi<T>(Func<Task<T>> f)
         {
             Init();
@@ -157,7 +133,6 @@ namespace FormsHost
             return false;
         }
 
-        // Polls condition on the UI thread until true (exceptions count as false); false on timeout.
         public static bool WaitUntil(Func<bool> condition, int timeoutMs = 10000)
         {
             var sw = Stopwatch.StartNew();
@@ -172,13 +147,8 @@ namespace FormsHost
             }
         }
 
-        // ---- lifecycle ----
-
-        // The started application.
-        public static Application App => app;
-
         // Makes app current, sends Start, then Appearing to the page shown.
-        public static void Start(Application app) => Invoke(() =>
+        static void Start(Application app) => Invoke(() =>
         {
             if (Host.app != null)
             {
@@ -196,7 +166,6 @@ namespace FormsHost
             Update();
         });
 
-        // Creates the application on the UI thread, then starts it.
         public static T Start<T>(Func<T> create) where T : Application
         {
             var created = Invoke(create);
@@ -254,27 +223,18 @@ namespace FormsHost
                 if (!old.Contains(page) && shown.Contains(page)) page.SendAppearing();
         }
 
-        // ---- native dialogs ----
-
+        // The app's alerts have only "OK", their cancel button: false.
         static void OnAlert(Page sender, AlertArguments a)
         {
-            Record(new AlertRecord("alert", a.Title, a.Message, a.Accept, a.Cancel, null), $"ALERT: {a.Title} | {a.Message}");
-            var answer = a.Accept != null && AlertAnswers.TryDequeue(out var b) && b;
-            Post(() => a.SetResult(answer));
+            Record(new AlertRecord("alert", a.Title, a.Message), $"ALERT: {a.Title} | {a.Message}");
+            Post(() => a.SetResult(false));
         }
 
         static void OnActionSheet(Page sender, ActionSheetArguments a)
         {
             var buttons = a.Buttons?.ToArray() ?? Array.Empty<string>();
-            Record(new AlertRecord("actionsheet", a.Title, null, a.Destruction, a.Cancel, buttons), $"ACTIONSHEET: {a.Title} | {string.Join(", ", buttons)}");
+            Record(new AlertRecord("actionsheet", a.Title, null), $"ACTIONSHEET: {a.Title} | {string.Join(", ", buttons)}");
             var answer = ActionSheetAnswers.TryDequeue(out var s) ? s : a.Cancel;
-            Post(() => a.SetResult(answer));
-        }
-
-        static void OnPrompt(Page sender, PromptArguments a)
-        {
-            Record(new AlertRecord("prompt", a.Title, a.Message, a.Accept, a.Cancel, null), $"PROMPT: {a.Title} | {a.Message}");
-            var answer = PromptAnswers.TryDequeue(out var s) ? s : null;
             Post(() => a.SetResult(answer));
         }
 

@@ -40,9 +40,6 @@ namespace FormsHost
         // No native views: everything measures as nothing.
         public SizeRequest GetNativeSize(VisualElement view, double widthConstraint, double heightConstraint) => new SizeRequest(Size.Zero);
 
-        public void OpenUriAction(Uri uri) => Host.RecordUri(uri);
-
-        // Runs the callback on the UI thread every interval until it returns false.
         public void StartTimer(TimeSpan interval, Func<bool> callback)
         {
             Timer timer = null;
@@ -55,6 +52,7 @@ namespace FormsHost
 
         public Task<Stream> GetStreamAsync(Uri uri, CancellationToken cancellationToken) => throw new NotSupportedException();
         public IIsolatedStorageFile GetUserStoreForApplication() => throw new NotSupportedException();
+        public void OpenUriAction(Uri uri) => throw new NotSupportedException();
         public void QuitApplication() => throw new NotSupportedException();
     }
 
@@ -77,7 +75,6 @@ namespace FormsHost
         }
     }
 
-    // A 360x640 dp phone at 3x.
     sealed class HostDeviceInfo : DeviceInfo
     {
         public HostDeviceInfo() => CurrentOrientation = DeviceOrientation.Portrait;

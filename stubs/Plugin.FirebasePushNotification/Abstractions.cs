@@ -4,12 +4,6 @@ using System.Collections.Generic;
 
 namespace Plugin.FirebasePushNotification.Abstractions
 {
-    public delegate void FirebasePushNotificationTokenEventHandler(object source, FirebasePushNotificationTokenEventArgs e);
-
-    public delegate void FirebasePushNotificationResponseEventHandler(object source, FirebasePushNotificationResponseEventArgs e);
-
-    public delegate void FirebasePushNotificationDataEventHandler(object source, FirebasePushNotificationDataEventArgs e);
-
     public class FirebasePushNotificationTokenEventArgs : EventArgs
     {
         public FirebasePushNotificationTokenEventArgs(string token)

@@ -1,4 +1,5 @@
 // Stand-in for the Plugin.FirebasePushNotification package (not served here): only the members simaknext calls.
+using System;
 using System.Collections.Generic;
 using Plugin.FirebasePushNotification.Abstractions;
 
@@ -14,11 +15,11 @@ namespace Plugin.FirebasePushNotification
     {
         private readonly List<string> _topics = new List<string>();
 
-        public event FirebasePushNotificationTokenEventHandler OnTokenRefresh;
+        public event EventHandler<FirebasePushNotificationTokenEventArgs> OnTokenRefresh;
 
-        public event FirebasePushNotificationResponseEventHandler OnNotificationOpened;
+        public event EventHandler<FirebasePushNotificationResponseEventArgs> OnNotificationOpened;
 
-        public event FirebasePushNotificationDataEventHandler OnNotificationReceived;
+        public event EventHandler<FirebasePushNotificationDataEventArgs> OnNotificationReceived;
 
         public string Token { get; private set; }
 

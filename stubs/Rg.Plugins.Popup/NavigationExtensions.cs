@@ -9,13 +9,13 @@ namespace Rg.Plugins.Popup.Extensions
     public static class NavigationExtensions
     {
         // Shown over the current page on the modal stack; the platform sends Appearing.
-        public static async Task PushPopupAsync(this INavigation navigation, PopupPage page, bool animate = true)
+        public static async Task PushPopupAsync(this INavigation navigation, PopupPage page)
         {
             await navigation.PushModalAsync(page, false);
             await page.SendAppearingAnimationEnd();
         }
 
-        public static async Task PopPopupAsync(this INavigation navigation, bool animate = true)
+        public static async Task PopPopupAsync(this INavigation navigation)
         {
             if (navigation.ModalStack.LastOrDefault() is PopupPage)
             {

@@ -196,7 +196,6 @@ namespace TinyIoC
             }
         }
 
-        // Concrete, non-primitive classes only.
         private static bool IsConstructible(Type type)
         {
             return type.IsClass && !type.IsAbstract && !type.ContainsGenericParameters

@@ -10,10 +10,7 @@ namespace Xamarin.Essentials
 {
     public enum NetworkAccess
     {
-        Unknown,
         None,
-        Local,
-        ConstrainedInternet,
         Internet
     }
 
@@ -24,7 +21,6 @@ namespace Xamarin.Essentials
 
     public enum AppTheme
     {
-        Unspecified,
         Light,
         Dark
     }
@@ -34,17 +30,13 @@ namespace Xamarin.Essentials
         public static AppTheme RequestedTheme { get; set; } = AppTheme.Light;
 
         public static string VersionString { get; set; } = "1.0.0";
-
-        public static string PackageName { get; set; } = "simaknext";
     }
 
     public enum PermissionStatus
     {
         Unknown,
         Denied,
-        Disabled,
-        Granted,
-        Restricted
+        Granted
     }
 
     public static class Permissions
@@ -54,9 +46,6 @@ namespace Xamarin.Essentials
 
         // Host side: what the user answers when asked (absent: Granted).
         public static ConcurrentDictionary<Type, PermissionStatus> Answers { get; } = new ConcurrentDictionary<Type, PermissionStatus>();
-
-        // Host side: the permission types the app asked the user for, in order.
-        public static ConcurrentQueue<Type> Requested { get; } = new ConcurrentQueue<Type>();
 
         public abstract class BasePermission
         {
@@ -73,7 +62,6 @@ namespace Xamarin.Essentials
             public virtual Task<PermissionStatus> RequestAsync()
             {
                 var type = GetType();
-                Requested.Enqueue(type);
                 var answer = Answers.TryGetValue(type, out var status) ? status : PermissionStatus.Granted;
                 Statuses[type] = answer;
                 return Task.FromResult(answer);
@@ -107,37 +95,11 @@ namespace Xamarin.Essentials
         {
             return TryOpenAsync(uri);
         }
-
-        public static Task OpenAsync(Uri uri)
-        {
-            return TryOpenAsync(uri.ToString());
-        }
     }
 
     // Runs on the Xamarin.Forms main thread (inline when already on it).
     public static class MainThread
     {
-        public static void BeginInvokeOnMainThread(Action action)
-        {
-            if (Device.IsInvokeRequired)
-            {
-                Device.BeginInvokeOnMainThread(action);
-            }
-            else
-            {
-                action();
-            }
-        }
-
-        public static Task InvokeOnMainThreadAsync(Action action)
-        {
-            return InvokeOnMainThreadAsync(() =>
-            {
-                action();
-                return Task.CompletedTask;
-            });
-        }
-
         public static Task InvokeOnMainThreadAsync(Func<Task> function)
         {
             if (!Device.IsInvokeRequired)
@@ -163,62 +125,34 @@ namespace Xamarin.Essentials
 
     public class Location
     {
-        public Location()
-        {
-        }
-
         public Location(double latitude, double longitude)
         {
             Latitude = latitude;
             Longitude = longitude;
         }
 
-        public double Latitude { get; set; }
+        public double Latitude { get; }
 
-        public double Longitude { get; set; }
+        public double Longitude { get; }
     }
 
     public enum GeolocationAccuracy
     {
-        Default,
-        Lowest,
-        Low,
-        Medium,
-        High,
-        Best
+        Medium
     }
 
+    // The device's fix does not depend on the accuracy asked for.
     public class GeolocationRequest
     {
-        public GeolocationRequest()
-        {
-        }
-
         public GeolocationRequest(GeolocationAccuracy accuracy)
         {
-            DesiredAccuracy = accuracy;
         }
-
-        public GeolocationRequest(GeolocationAccuracy accuracy, TimeSpan timeout)
-        {
-            DesiredAccuracy = accuracy;
-            Timeout = timeout;
-        }
-
-        public GeolocationAccuracy DesiredAccuracy { get; set; }
-
-        public TimeSpan Timeout { get; set; }
     }
 
     public static class Geolocation
     {
         // Host side: the device's fix; null means none.
         public static Location Current { get; set; }
-
-        public static Task<Location> GetLastKnownLocationAsync()
-        {
-            return Task.FromResult(Current);
-        }
 
         public static Task<Location> GetLocationAsync(GeolocationRequest request)
         {

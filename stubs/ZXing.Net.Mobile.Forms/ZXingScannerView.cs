@@ -10,52 +10,31 @@ namespace ZXing.Net.Mobile.Forms
     {
         public delegate void ScanResultDelegate(Result result);
 
-        public static readonly BindableProperty IsTorchOnProperty =
-            BindableProperty.Create(nameof(IsTorchOn), typeof(bool), typeof(ZXingScannerView), false);
-
-        public static readonly BindableProperty IsScanningProperty =
-            BindableProperty.Create(nameof(IsScanning), typeof(bool), typeof(ZXingScannerView), false,
-                propertyChanged: (b, o, n) =>
-                {
-                    if ((bool)n)
-                    {
-                        Current = (ZXingScannerView)b;
-                    }
-                });
-
-        public static readonly BindableProperty IsAnalyzingProperty =
-            BindableProperty.Create(nameof(IsAnalyzing), typeof(bool), typeof(ZXingScannerView), true);
-
-        private static volatile ZXingScannerView _current;
+        private bool _isScanning;
 
         public event ScanResultDelegate OnScanResult;
 
         // Host side: the scanner that last started scanning.
-        public static ZXingScannerView Current
-        {
-            get => _current;
-            private set => _current = value;
-        }
+        public static ZXingScannerView Current { get; private set; }
 
         public MobileBarcodeScanningOptions Options { get; set; } = new MobileBarcodeScanningOptions();
 
-        public bool IsTorchOn
-        {
-            get => (bool)GetValue(IsTorchOnProperty);
-            set => SetValue(IsTorchOnProperty, value);
-        }
+        public bool IsTorchOn { get; set; }
 
         public bool IsScanning
         {
-            get => (bool)GetValue(IsScanningProperty);
-            set => SetValue(IsScanningProperty, value);
+            get => _isScanning;
+            set
+            {
+                if (value && !_isScanning)
+                {
+                    Current = this;
+                }
+                _isScanning = value;
+            }
         }
 
-        public bool IsAnalyzing
-        {
-            get => (bool)GetValue(IsAnalyzingProperty);
-            set => SetValue(IsAnalyzingProperty, value);
-        }
+        public bool IsAnalyzing { get; set; } = true;
 
         // Host side: the camera read a code. Returns whether it reached OnScanResult.
         public bool HandleScan(string text, BarcodeFormat format = BarcodeFormat.QR_CODE)
