@@ -1,18 +1,14 @@
 // Stands in for the campus sign-in (LDAP), push-token registry and mobile app config.
-using System.Text.Json.Nodes;
-
 namespace CampusApi
 {
     public static partial class Routes
     {
-        static partial void MapAuth(WebApplication app, Store store)
+        private static void MapAuth(WebApplication app, Store store)
         {
-            // Body {UserName, Password}; answers the LoginMahasiswa with a fresh Token.
             app.MapPost("/v1/auth/login", (JsonObject body) =>
             {
                 var user = body?["UserName"]?.ToString();
-                var mahasiswa = store.Table("mahasiswa").OfType<JsonObject>()
-                    .FirstOrDefault(m => m["Nim"]?.ToString() == user);
+                var mahasiswa = store.Rows("mahasiswa", user).FirstOrDefault();
                 if (mahasiswa == null)
                 {
                     return Store.Fail("0000208D: NameErr: no distinguished name found for " + user);
@@ -21,9 +17,7 @@ namespace CampusApi
                 {
                     return Store.Fail("80090308: LdapErr: invalid user credentials");
                 }
-
-                var hasil = (JsonObject)mahasiswa.DeepClone();
-                hasil.Remove("Password");
+                var hasil = Tanpa(mahasiswa, "Password");
                 hasil["Token"] = store.Login(user);
                 return Results.Json(hasil);
             });
@@ -47,28 +41,23 @@ namespace CampusApi
                         ["Platform"] = body["Platform"]?.ToString()
                     });
                 }
-                return Results.Json(new { message = "Token terdaftar" });
+                return Store.Answer("Token terdaftar");
             });
 
             app.MapPost("/v1/fcm/unregister", (JsonObject body) =>
             {
-                lock (store.Lock)
-                {
-                    HapusToken(store, body?["Token"]?.ToString());
-                }
-                return Results.Json(new { message = "Token dihapus" });
+                HapusToken(store, body?["Token"]?.ToString());
+                return Store.Answer("Token dihapus");
             });
 
-            // Minimum app version and feature flags, readable before sign-in.
             app.MapGet("/mobile/config", () => Results.Json(store.Data["config"]?.DeepClone()));
         }
 
         private static void HapusToken(Store store, string token)
         {
-            var table = store.Table("tokenPerangkat");
-            foreach (var row in table.OfType<JsonObject>().Where(r => r["Token"]?.ToString() == token).ToList())
+            lock (store.Lock)
             {
-                table.Remove(row);
+                store.Table("tokenPerangkat").RemoveAll(r => r["Token"]?.ToString() == token);
             }
         }
     }

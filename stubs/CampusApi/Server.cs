@@ -3,7 +3,6 @@ namespace CampusApi
 {
     public static class Server
     {
-        // Routes that answer without a token.
         private static readonly HashSet<string> TanpaToken = new HashSet<string>
         {
             "/v1/auth/login",

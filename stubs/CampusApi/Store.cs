@@ -1,6 +1,6 @@
 // Stands in for the campus server's database: the state in memory, seeded from seed.json.
+global using System.Text.Json.Nodes;
 using System.Collections.Concurrent;
-using System.Text.Json.Nodes;
 
 namespace CampusApi
 {
@@ -18,7 +18,6 @@ namespace CampusApi
         // Take it around every change of Data.
         public readonly Lock Lock = new Lock();
 
-        // Hands out a fresh token for the student.
         public string Login(string nim)
         {
             var token = Guid.NewGuid().ToString("N");
@@ -26,7 +25,6 @@ namespace CampusApi
             return token;
         }
 
-        // The student of the request's bearer token, or null.
         public string NimOf(HttpContext context)
         {
             var header = context.Request.Headers.Authorization.ToString();
@@ -50,25 +48,44 @@ namespace CampusApi
             }
         }
 
-        public IEnumerable<JsonObject> Rows(string table, string nim)
+        public List<JsonObject> All(string table)
         {
             lock (Lock)
             {
-                return Table(table).OfType<JsonObject>().Where(r => r["Nim"]?.ToString() == nim).ToList();
+                return Table(table).OfType<JsonObject>().ToList();
             }
         }
 
-        public int NextId(string table)
+        public List<JsonObject> Rows(string table, string nim)
+        {
+            return All(table).Where(r => r["Nim"]?.ToString() == nim).ToList();
+        }
+
+        public List<JsonObject> Rows(string table, HttpContext context)
+        {
+            return Rows(table, NimOf(context));
+        }
+
+        // Adds the row with the table's next Id as its first key.
+        public void Add(string table, JsonObject row)
         {
             lock (Lock)
             {
-                return Table(table).OfType<JsonObject>().Select(r => (int?)r["Id"] ?? 0).DefaultIfEmpty(0).Max() + 1;
+                row.Remove("Id");
+                row.Insert(0, "Id", All(table).Select(r => (int?)r["Id"] ?? 0).DefaultIfEmpty(0).Max() + 1);
+                Table(table).Add(row);
             }
+        }
+
+        // The answer {message}; a refusal has a status other than 200.
+        public static IResult Answer(string message, int status = 200)
+        {
+            return Results.Json(new { message }, statusCode: status);
         }
 
         public static IResult Fail(string message, int status = 400)
         {
-            return Results.Json(new { message }, statusCode: status);
+            return Answer(message, status);
         }
     }
 }
