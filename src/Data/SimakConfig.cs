@@ -10,7 +10,6 @@ namespace simaknext.Data
 
         public static SimakConfig Instance { get; } = new SimakConfig();
 
-        // Null for a key the server did not send.
         public string GetData(string key)
         {
             return key != null && _data.TryGetValue(key, out var value) ? value : null;

@@ -5,8 +5,8 @@ using Xamarin.Forms;
 
 namespace simaknext.Models
 {
-    // One date chip on the Dashboard. Fody raises the change of the derived colours when
-    // Selected changes, because their getters read it.
+    // Fody raises the change of the derived colours when Selected changes, because their
+    // getters read it.
     [AddINotifyPropertyChangedInterface]
     public class ButtonTanggalDashboard
     {

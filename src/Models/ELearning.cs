@@ -4,8 +4,6 @@ using Xamarin.Forms;
 
 namespace simaknext.Models
 {
-    // What an assignment and a quiz card share: the course, the Moodle link, the deadline and
-    // whether the student has finished it.
     public abstract class CourseItem
     {
         public string NamaMk { get; set; }

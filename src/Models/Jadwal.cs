@@ -29,7 +29,6 @@ namespace simaknext.Models
     public class JadwalItem
     {
         public int JadwalId { get; set; }
-        public DateTime Tanggal { get; set; }
         public string KodeMK { get; set; }
         public string NamaMK { get; set; }
         public string KelasParalel { get; set; }

@@ -25,10 +25,8 @@ namespace simaknext.Models
         }
     }
 
-    // One meeting; Kehadiran is a code of StatusAbsensi.Kepanjangan (H, I, S, A).
     public class KehadiranItem
     {
-        public int Pertemuan { get; set; }
         public DateTime Tanggal { get; set; }
         public string Kehadiran { get; set; }
 

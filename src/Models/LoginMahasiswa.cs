@@ -5,8 +5,5 @@ namespace simaknext.Models
         public string Nim { get; set; }
         public string Nama { get; set; }
         public string Token { get; set; }
-        public string ProgramStudi { get; set; }
-        public int Angkatan { get; set; }
-        public string Email { get; set; }
     }
 }

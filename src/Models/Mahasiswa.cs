@@ -3,8 +3,6 @@ using simaknext.Constants;
 
 namespace simaknext.Models
 {
-    // The student's data as IOrangService returns it; the personal fields are empty when the
-    // campus has none on record.
     public class Mahasiswa
     {
         public string Nim { get; set; }

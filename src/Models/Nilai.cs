@@ -3,7 +3,6 @@ using Xamarin.Forms;
 
 namespace simaknext.Models
 {
-    // The grades of one semester.
     public class Nilai
     {
         public int TahunSemesterId { get; set; }

@@ -5,7 +5,6 @@ using Xamarin.Forms;
 
 namespace simaknext.ValueConverters
 {
-    // True when the bound list is null or has no items.
     public class ListEmptyConverter : IValueConverter
     {
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
@@ -19,7 +18,6 @@ namespace simaknext.ValueConverters
         }
     }
 
-    // True when the bound list has at least one item.
     public class ListNotEmptyConverter : IValueConverter
     {
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)

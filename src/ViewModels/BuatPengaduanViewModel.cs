@@ -25,7 +25,6 @@ namespace simaknext.ViewModels
 
         public Command KirimCommand => new Command(async () => await Kirim());
 
-        // A sent complaint goes back to the list, which reloads.
         public async Task Kirim()
         {
             if (string.IsNullOrWhiteSpace(Subjek) || string.IsNullOrWhiteSpace(Deskripsi))

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Linq;
 using PropertyChanged;
 using simaknext.Models;
 using simaknext.Services.Navigation;
@@ -17,25 +16,24 @@ namespace simaknext.ViewModels
             _navigationService = navigationService;
             Buttons = new List<MenuButton>
             {
-                Tombol("Perpustakaan", "ic_perpustakaan.png", "Perpustakaan", 1),
-                Tombol("Klinik", "ic_klinik.png", "Klinik", 2),
-                Tombol("Cashless", "ic_cashless.png", "Cashless", 3),
-                Tombol("Log Aktivitas", "ic_logaktivitas.png", "LogAktivitas", 4),
-                Tombol("Bus Tracking", "ic_bustracking.png", "BusTracking", 5),
-                Tombol("E-Card", "ic_ecard.png", "ECard", 6)
-            }.OrderBy(x => x.Order).ToList();
+                Tombol("Perpustakaan", "ic_perpustakaan.png", "Perpustakaan"),
+                Tombol("Klinik", "ic_klinik.png", "Klinik"),
+                Tombol("Cashless", "ic_cashless.png", "Cashless"),
+                Tombol("Log Aktivitas", "ic_logaktivitas.png", "LogAktivitas"),
+                Tombol("Bus Tracking", "ic_bustracking.png", "BusTracking"),
+                Tombol("E-Card", "ic_ecard.png", "ECard")
+            };
         }
 
         public List<MenuButton> Buttons { get; set; }
 
-        private MenuButton Tombol(string text, string image, string pageKey, int order)
+        private MenuButton Tombol(string text, string image, string pageKey)
         {
             return new MenuButton
             {
                 Text = text,
                 Image = image,
-                Command = new Command(async () => await _navigationService.NavigateAsync(pageKey, null, true)),
-                Order = order
+                Command = new Command(async () => await _navigationService.NavigateAsync(pageKey, null, true))
             };
         }
     }

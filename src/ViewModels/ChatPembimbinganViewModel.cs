@@ -49,7 +49,6 @@ namespace simaknext.ViewModels
             IsBusy = false;
         }
 
-        // An empty message is not sent.
         public async Task Kirim()
         {
             if (string.IsNullOrWhiteSpace(Pesan))
@@ -70,7 +69,6 @@ namespace simaknext.ViewModels
             IsSending = false;
         }
 
-        // A pushed message shows only in the chat with its adviser.
         public void TerimaPesan(PesanPembimbingan pesan)
         {
             if (pesan.PegawaiId == Pembimbing.PegawaiId)

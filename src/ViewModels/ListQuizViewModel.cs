@@ -11,7 +11,6 @@ using Xamarin.Forms;
 
 namespace simaknext.ViewModels
 {
-    // Every quiz due from today on.
     [AddINotifyPropertyChangedInterface]
     public class ListQuizViewModel
     {

@@ -11,7 +11,6 @@ using Xamarin.Forms;
 
 namespace simaknext.ViewModels
 {
-    // Every assignment due from today on.
     [AddINotifyPropertyChangedInterface]
     public class ListTugasViewModel
     {

@@ -78,7 +78,6 @@ namespace simaknext.ViewModels
             IsInitializing = false;
         }
 
-        // The item is the row's MataKuliahDiambilItem, handed over by the page's context action.
         public async void Delete(object item)
         {
             var mataKuliah = (MataKuliahDiambilItem)item;

@@ -7,8 +7,6 @@ using Xamarin.Forms;
 
 namespace simaknext.ViewModels
 {
-    // Sends the self-attendance of one schedule item and keeps the server's answer: its success
-    // text, or the refusal's message.
     [AddINotifyPropertyChangedInterface]
     public abstract class PresensiMandiriViewModel
     {

@@ -21,7 +21,6 @@ namespace simaknext.ViewModels
             _authenticationService = authenticationService;
         }
 
-        // Null until LoadData succeeds.
         public Mahasiswa Mahasiswa { get; set; }
 
         public bool IsBusy { get; set; }

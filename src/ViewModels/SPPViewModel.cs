@@ -23,7 +23,6 @@ namespace simaknext.ViewModels
 
         // One row per semester: billed, paid (old payments included), difference and L/BL.
         public List<ListTagihan> Summary { get; set; }
-        // The bill lines of each semester.
         public List<GroupedSPPItem> Detail { get; set; }
 
         public bool IsInitializing { get; set; }

@@ -22,7 +22,6 @@ namespace simaknext.ViewModels
 
         public static bool UseFrontCamera { get; set; }
 
-        // Null until GetLocation has a fix.
         public Location Location { get; set; }
 
         public async Task GetLocation()
@@ -30,8 +29,6 @@ namespace simaknext.ViewModels
             Location = await Geolocation.GetLocationAsync(new GeolocationRequest(GeolocationAccuracy.Medium));
         }
 
-        // Sends the scanned code with the location and this device's id, then shows the server's
-        // answer, or its refusal.
         public async Task KirimPresensi(string kode)
         {
             string judul;

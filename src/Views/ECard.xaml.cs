@@ -18,10 +18,7 @@ namespace simaknext.Views
         protected override void OnAppearing()
         {
             var viewModel = (ECardViewModel)BindingContext;
-            Task.Run(async () =>
-            {
-                await viewModel.LoadData();
-            });
+            Task.Run(async () => await viewModel.LoadData());
         }
     }
 }

@@ -38,8 +38,6 @@ namespace simaknext.Views
             await PilihKelasLaluTambah((KRSTambahMkViewModel)BindingContext, (MataKuliahTersediaItem)e.Item);
         }
 
-        // The tap on an offered course of either add page: the student picks a class, then the
-        // course is added in that class. Taps while an add is saving are ignored.
         internal static async Task PilihKelasLaluTambah(KRSTambahMkViewModel viewModel, MataKuliahTersediaItem item)
         {
             if (viewModel.IsSaving)

@@ -17,17 +17,12 @@ namespace simaknext.Views
             On<Xamarin.Forms.PlatformConfiguration.iOS>().SetUseSafeArea(true);
         }
 
-        // Loads on the first appearance of the tab, and again on a later one while nothing has
-        // loaded.
         protected override void OnAppearing()
         {
             var viewModel = (ProfilViewModel)BindingContext;
             if (viewModel.Mahasiswa == null)
             {
-                Task.Run(async () =>
-                {
-                    await viewModel.LoadData();
-                });
+                Task.Run(async () => await viewModel.LoadData());
             }
         }
     }

@@ -5,7 +5,6 @@ using Xamarin.Forms;
 
 namespace simaknext.Models.Complaint
 {
-    // Status is one of the names in WarnaStatusTiket: "Baru", "Diproses" or "Selesai".
     public class Tiket
     {
         public int Id { get; set; }
@@ -34,7 +33,6 @@ namespace simaknext.Models.Complaint
 
     public class TanggapanTiket
     {
-        public int Id { get; set; }
         public string Nama { get; set; }
         public string Isi { get; set; }
         public DateTime Tanggal { get; set; }

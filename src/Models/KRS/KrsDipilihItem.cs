@@ -8,7 +8,6 @@ namespace Models.KRS
         public string Nama { get; set; }
         public int SksAngka { get; set; }
         public int StatusMataKuliahId { get; set; }
-        public string StatusMataKuliah { get; set; }
         public int? DiplomaProgramKeahlianId { get; set; }
         public string KelasParalel { get; set; }
 

@@ -5,18 +5,12 @@ namespace Models.KRS
 {
     public class MahasiswaKrs
     {
-        public string Nim { get; set; }
         public string Nama { get; set; }
         public string ProgramStudi { get; set; }
-        public KelompokStrata Strata { get; set; }
-        public int SemesterMahasiswa { get; set; }
-        public int SksMaksimum { get; set; }
     }
 
-    // The semester the KRS is for, with the period in which it can be filled in.
     public class TahunSemesterKrs
     {
-        public int TahunSemesterId { get; set; }
         public string TahunAkademik { get; set; }
         public string GanjilGenap { get; set; }
         public DateTime TanggalMulai { get; set; }

@@ -4,7 +4,6 @@ using simaknext.Constants;
 
 namespace simaknext.Models.Pembimbingan
 {
-    // JenisPembimbing holds one of the texts in Constants.JenisPembimbing.
     public class PembimbingItem
     {
         public int PegawaiId { get; set; }
@@ -25,7 +24,6 @@ namespace simaknext.Models.Pembimbingan
 
     public class PesanPembimbingan
     {
-        public int Id { get; set; }
         public int PegawaiId { get; set; }
         public string Isi { get; set; }
         public DateTime Waktu { get; set; }

@@ -10,7 +10,6 @@ namespace simaknext.Models.Perwalian
         public int SksMaksimum { get; set; }
     }
 
-    // The period in which the advising form can be filled in.
     public class JadwalPerwalian
     {
         public DateTime TanggalMulai { get; set; }

@@ -4,11 +4,9 @@ using Xamarin.Forms;
 
 namespace simaknext.Models.Perwalian
 {
-    // A course on the advising form. IsApproved is null while the adviser has not decided.
     public class MataKuliahDiambilItem
     {
         public int Id { get; set; }
-        public int KurikulumId { get; set; }
         public string Kode { get; set; }
         public string Nama { get; set; }
         public int Sks { get; set; }

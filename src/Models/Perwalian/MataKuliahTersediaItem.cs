@@ -7,7 +7,6 @@ namespace simaknext.Models.Perwalian
         public string Kode { get; set; }
         public string Nama { get; set; }
         public int Sks { get; set; }
-        public string StatusMataKuliah { get; set; }
 
         public string FormatKodeSks => $"{Kode} | {Sks} SKS";
     }

@@ -26,7 +26,6 @@ namespace simaknext.Models.SPP
         }
     }
 
-    // A payment recorded in the old system, counted towards its semester's bills.
     public class PembayaranLama
     {
         public string Semester { get; set; }

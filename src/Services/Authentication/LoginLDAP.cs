@@ -9,8 +9,8 @@ using Xamarin.Forms;
 
 namespace simaknext.Services.Authentication
 {
-    // Signs in against the campus directory. A refusal throws with the server's message
-    // ("invalid user", "distinguished name"), which LoginPageViewModel turns into its text.
+    // A refusal throws with the server's message ("invalid user", "distinguished name"),
+    // which LoginPageViewModel turns into its text.
     public class LoginLDAP : IAuthenticationService
     {
         private readonly IRequestProvider _requestProvider;

@@ -6,8 +6,6 @@ using Newtonsoft.Json;
 
 namespace simaknext.Services.BlobCache
 {
-    // One file per key, so entries outlive the app. The folder is SIMAK_CACHE_DIR when set,
-    // else simaknext/cache under the local application data.
     public class Cache : ICache
     {
         private static readonly object Kunci = new object();

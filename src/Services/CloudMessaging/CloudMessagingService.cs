@@ -27,7 +27,6 @@ namespace simaknext.Services.CloudMessaging
             return _cache.GetObject<string>(KunciToken);
         }
 
-        // A device without a token yet has nothing to register.
         public Task RegisterToken(string token, string application, string platform)
         {
             return string.IsNullOrEmpty(token)

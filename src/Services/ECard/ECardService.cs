@@ -7,8 +7,6 @@ using simaknext.Services.RequestProvider;
 
 namespace simaknext.Services.ECard
 {
-    // The card image is kept as a raw cache entry, so the last downloaded card stays available
-    // without network.
     public class ECardService : IECardService
     {
         private const string KunciECard = "ECARD";
@@ -21,7 +19,6 @@ namespace simaknext.Services.ECard
             _cache = cache;
         }
 
-        // False when the download fails; the cached card, if any, is left as it was.
         public async Task<bool> DownloadAndCache()
         {
             try

@@ -24,7 +24,6 @@ namespace simaknext.Services.JadwalKuliahUjian
             return _requestProvider.GetAsync<Jadwal>(Rest.RestUrl + "jadwal?tanggal=" + tanggal.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture));
         }
 
-        // The server sends one Jadwal per weekday; each becomes a group headed by its day name.
         public async Task<List<GroupedJadwalItem>> GetJadwalKuliahSesemesterAsync()
         {
             var perHari = await _requestProvider.GetAsync<List<Jadwal>>(Rest.RestUrl + "jadwal/kuliah");

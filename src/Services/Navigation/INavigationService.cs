@@ -3,7 +3,6 @@ using System.Threading.Tasks;
 
 namespace simaknext.Services.Navigation
 {
-    // Pages are opened by key; each key is configured once with its page type.
     public interface INavigationService
     {
         void Configure(string pageKey, Type pageType);

@@ -7,8 +7,7 @@ using Xamarin.Forms;
 
 namespace simaknext.Services.Navigation
 {
-    // Pushes on the NavigationPage that SetRootPage made (or the one that is MainPage). Callers
-    // are on the UI thread.
+    // Callers are on the UI thread.
     public class ViewNavigationService : INavigationService
     {
         private readonly Dictionary<string, Type> _halaman = new Dictionary<string, Type>();
@@ -53,8 +52,6 @@ namespace simaknext.Services.Navigation
             return Task.CompletedTask;
         }
 
-        // A page with a constructor taking the parameter's type gets the parameter; the others
-        // are built with no argument.
         private Page BuatHalaman(string pageKey, object parameter)
         {
             var type = _halaman[pageKey];

@@ -5,7 +5,6 @@ namespace simaknext.Services.Orang
 {
     public interface IOrangService
     {
-        // The signed-in student's data.
         Task<Mahasiswa> GetProfilSayaAsync();
     }
 }

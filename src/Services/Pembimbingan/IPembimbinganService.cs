@@ -8,7 +8,6 @@ namespace simaknext.Services.Pembimbingan
     {
         Task<List<GroupedPembimbingItem>> GetAllPembimbingSayaAsync();
         Task<List<PesanPembimbingan>> GetPesanAsync(int pegawaiId);
-        // Answers the message as the server stored it.
         Task<PesanPembimbingan> KirimPesanAsync(int pegawaiId, string isi);
     }
 }

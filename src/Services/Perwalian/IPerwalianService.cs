@@ -17,7 +17,6 @@ namespace simaknext.Services.Perwalian
         Task AddMataKuliahSc(MataKuliahTersediaItem item);
         Task AddMataKuliahWajib(MataKuliahTersediaItem item);
         Task DeleteMataKuliah(int id);
-        // Tells the adviser the form is ready; returns the server's answer.
         Task<string> KirimNotifikasiPerwalian(int tahunSemesterId);
     }
 }

@@ -90,7 +90,6 @@ namespace simaknext.Services.RequestProvider
             return string.IsNullOrEmpty(server) ? asli : new Uri(new Uri(server), asli.PathAndQuery);
         }
 
-        // The "message" of a JSON error body, else the raw body; null when empty.
         private static string PesanServer(byte[] isi)
         {
             var teks = Encoding.UTF8.GetString(isi);

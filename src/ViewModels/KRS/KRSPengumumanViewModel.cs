@@ -49,7 +49,6 @@ namespace simaknext.ViewModels.KRS
             IsBusy = false;
         }
 
-        // Goes on to the KRS only once the block check has answered and found no block.
         public Command LanjutCommand => new Command(async () =>
         {
             if (Blokir == null)

@@ -101,8 +101,6 @@ namespace simaknext.ViewModels.KRS
             IsInitializing = false;
         }
 
-        // The class (KelasParalel) the student picks from the course's classes; null when
-        // cancelled or when they cannot be loaded.
         public static async Task<string> PilihKelas(IKRSService krsService, int kurikulumId, int statusMkId, int? diplomaProgramKeahlianId)
         {
             try
