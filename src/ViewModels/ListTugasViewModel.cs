@@ -42,7 +42,7 @@ namespace simaknext.ViewModels
             }
             catch (Exception e)
             {
-                await _alertService.ShowAlert("Error", e.Message);
+                Device.BeginInvokeOnMainThread(async () => await _alertService.ShowAlert("Error", e.Message));
             }
             IsBusy = false;
             IsInitializing = false;

@@ -50,7 +50,12 @@ namespace simaknext.ViewModels
             new Command(async () =>
             {
                 await _authenticationService.Logout();
-                Application.Current.MainPage = ((ViewNavigationService)App.NavigationService).SetRootPage("Login");
+                // The new root keeps the bar colours the theme gave the old one.
+                var lama = (NavigationPage)Application.Current.MainPage;
+                var baru = (NavigationPage)((ViewNavigationService)App.NavigationService).SetRootPage("Login");
+                baru.BarBackgroundColor = lama.BarBackgroundColor;
+                baru.BarTextColor = lama.BarTextColor;
+                Application.Current.MainPage = baru;
             });
     }
 }

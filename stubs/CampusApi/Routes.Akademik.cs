@@ -35,7 +35,7 @@ namespace CampusApi
                     ["JenisKelas"] = j["TipeKelas"]?.ToString(),
                     ["KelasParalel"] = j["KelasParalel"]?.ToString(),
                     ["ListKehadiran"] = Daftar(pertemuan.Where(p => p.JadwalId == (int)j["JadwalId"]).OrderBy(p => p.Tanggal)
-                        .Select((p, i) => new JsonObject { ["Pertemuan"] = i + 1, ["Tanggal"] = p.Tanggal, ["Kehadiran"] = p.Kehadiran }))
+                        .Select(p => new JsonObject { ["Tanggal"] = p.Tanggal, ["Kehadiran"] = p.Kehadiran }))
                 });
                 return Results.Json(Daftar(kelas.Where(k => k["ListKehadiran"].AsArray().Count > 0)));
             });

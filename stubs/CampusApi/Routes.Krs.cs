@@ -50,15 +50,7 @@ namespace CampusApi
 
             app.MapGet("/api/pengumuman", () => Results.Json(krs["Pengumuman"]?.ToString()));
 
-            app.MapGet("/api/mahasiswa", (HttpContext context) =>
-            {
-                var mahasiswa = Mahasiswa(store, context);
-                foreach (var key in new[] { "Strata", "SemesterMahasiswa", "SksMaksimum" }.Where(Status(context).ContainsKey))
-                {
-                    mahasiswa[key] = Status(context)[key].DeepClone();
-                }
-                return Results.Json(mahasiswa);
-            });
+            app.MapGet("/api/mahasiswa", (HttpContext context) => Results.Json(Mahasiswa(store, context)));
 
             app.MapGet("/api/pengaturan-jadwal", () => Results.Json(DenganRentang(krs)));
 

@@ -4,7 +4,6 @@ using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Threading.Tasks;
-using Xamarin.Forms;
 
 namespace Xamarin.Essentials
 {
@@ -94,32 +93,6 @@ namespace Xamarin.Essentials
         public static Task OpenAsync(string uri)
         {
             return TryOpenAsync(uri);
-        }
-    }
-
-    // Runs on the Xamarin.Forms main thread (inline when already on it).
-    public static class MainThread
-    {
-        public static Task InvokeOnMainThreadAsync(Func<Task> function)
-        {
-            if (!Device.IsInvokeRequired)
-            {
-                return function();
-            }
-            var done = new TaskCompletionSource<bool>();
-            Device.BeginInvokeOnMainThread(async () =>
-            {
-                try
-                {
-                    await function();
-                    done.SetResult(true);
-                }
-                catch (Exception e)
-                {
-                    done.SetException(e);
-                }
-            });
-            return done.Task;
         }
     }
 

@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Threading.Tasks;
 using simaknext.Constants;
+using simaknext.Models;
 using simaknext.Services.BlobCache;
 using simaknext.Services.RequestProvider;
 
@@ -9,7 +10,6 @@ namespace simaknext.Services.ECard
 {
     public class ECardService : IECardService
     {
-        private const string KunciECard = "ECARD";
         private readonly IRequestProvider _requestProvider;
         private readonly ICache _cache;
 
@@ -24,7 +24,7 @@ namespace simaknext.Services.ECard
             try
             {
                 var gambar = await _requestProvider.GetBytesAsync(Rest.RestUrl + "ecard");
-                await _cache.InsertRaw(KunciECard, gambar);
+                await _cache.InsertRaw(await KunciECard(), gambar);
                 return true;
             }
             catch (Exception)
@@ -33,9 +33,15 @@ namespace simaknext.Services.ECard
             }
         }
 
-        public Task<byte[]> LoadFromCacheAsByteArray()
+        public async Task<byte[]> LoadFromCacheAsByteArray()
         {
-            return _cache.GetRaw(KunciECard);
+            return await _cache.GetRaw(await KunciECard());
+        }
+
+        // One card per student, so another student on this device never sees it.
+        private async Task<string> KunciECard()
+        {
+            return "ECARD_" + (await _cache.GetObject<LoginMahasiswa>("LOGIN"))?.Nim;
         }
 
         public async Task<Stream> LoadFromCacheAsStream()
