@@ -129,7 +129,7 @@ namespace simaknext.Tests
             WaitFor(() => !kuliah.IsInitializing, "KehadiranKuliah not loaded");
             var strukturData = kuliah.Kehadiran[0].Single();
             Assert.Equal(3, strukturData.JumlahHadir);
-            Assert.Equal(DateTime.Today, strukturData.ListKehadiran.Last().Tanggal);
+            Assert.Equal(DateTime.Parse(presensi["Tanggal"].ToString()), strukturData.ListKehadiran.Last().Tanggal);
         }
 
         [Fact]

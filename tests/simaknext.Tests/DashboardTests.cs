@@ -21,6 +21,7 @@ namespace simaknext.Tests
         [Fact]
         public async Task DashboardShowsTheDayAndOpensWhatIsTapped()
         {
+            var start = DateTime.Today;
             CrossFirebasePushNotification.Current.RefreshToken("token-dashboard");
             await StartLoggedIn();
             await Navigate("Dashboard");
@@ -28,18 +29,22 @@ namespace simaknext.Tests
             var vm = ViewModelOf<DashboardViewModel>(page);
             WaitFor(() => !vm.IsBusyJadwal && !vm.IsBusyTugas && !vm.IsBusyQuiz && !vm.IsBusyPengumuman, "sections still loading");
 
-            Assert.Equal(Enumerable.Range(-2, 10).Select(d => DateTime.Today.AddDays(d)), vm.ButtonTanggal.Select(b => b.Tanggal));
-            Assert.Equal(DateTime.Today, vm.ButtonTanggal.Single(b => b.Selected).Tanggal);
+            // Today is what the selected chip shows, so a run across midnight still holds.
+            var today = vm.ButtonTanggal.Single(b => b.Selected).Tanggal;
+            Assert.InRange(today, start, DateTime.Today);
+            Assert.Equal(Enumerable.Range(-2, 10).Select(d => today.AddDays(d)), vm.ButtonTanggal.Select(b => b.Tanggal));
             Assert.Contains(vm.Jadwal.ListJadwal, j => j.TipeKelas == "UTS");
             Assert.Equal("Implementasi Linked List", Assert.Single(vm.Tugas).NamaTugas);
             Assert.Equal("Quiz Stack dan Queue", Assert.Single(vm.Quiz).NamaQuiz);
             Assert.Equal(new[] { "Jadwal Ujian Tengah Semester", "Pendaftaran Beasiswa Prestasi", "Libur Nasional" }, vm.Pengumuman.Select(p => p.Judul));
             WaitFor(() => Server.Store.Rows("tokenPerangkat", "2201001").Any(r => r["Token"]?.ToString() == "token-dashboard"), "push token not registered");
+            Host.Invoke(() => Tap(page.FindByName<CollectionView>("QuizList").ItemTemplate, vm.Quiz[0]));
+            WaitFor(() => Opened("https://elearning.campus.example/mod/quiz/view.php?id=201"), "quiz not opened");
 
             // Tomorrow's chip.
             Host.Invoke(() => Tap(page.FindByName<CollectionView>("DateSelect").ItemTemplate, vm.ButtonTanggal[3]));
-            WaitFor(() => vm.Jadwal.Tanggal == DateTime.Today.AddDays(1) && vm.Tugas.Single().NamaTugas == "Normalisasi Tabel" && vm.IsEmptyQuiz, "tomorrow not loaded");
-            Assert.Equal(DateTime.Today.AddDays(1), vm.ButtonTanggal.Single(b => b.Selected).Tanggal);
+            WaitFor(() => vm.Jadwal.Tanggal == today.AddDays(1) && vm.Tugas.Single().NamaTugas == "Normalisasi Tabel" && vm.IsEmptyQuiz, "tomorrow not loaded");
+            Assert.Equal(today.AddDays(1), vm.ButtonTanggal.Single(b => b.Selected).Tanggal);
 
             Host.Invoke(() => Tap(page.FindByName<CollectionView>("TugasList").ItemTemplate, vm.Tugas[0]));
             WaitFor(() => Opened("https://elearning.campus.example/mod/assign/view.php?id=102"), "assignment not opened");
@@ -48,12 +53,18 @@ namespace simaknext.Tests
             var detail = Shown<DetailPengumuman>(p => ((PengumumanItem)p.BindingContext).Isi != null);
             Assert.Contains("beasiswa prestasi", ((PengumumanItem)detail.BindingContext).Isi);
 
-            Host.Invoke(() => vm.NavigatePengumumanCommand.Execute(null));
-            Shown<ListPengumuman>();
+            // "Lihat semua" of assignments, quizzes and announcements, in that order on the page.
+            var lihatSemua = Host.Invoke(() => Tappable(page).Where(v => v is Label { Text: "Lihat semua" }).ToList());
+            var lists = new[] { typeof(ListTugasKuliah), typeof(ListQuiz), typeof(ListPengumuman) };
+            for (var i = 0; i < lists.Length; i++)
+            {
+                Host.Invoke(() => Tap(lihatSemua[i]));
+                WaitFor(() => Host.CurrentPage.GetType() == lists[i], lists[i].Name + " not shown");
+            }
         }
 
         [Fact]
-        public async Task PresensiMandiriShowsTheAnswerAndASecondSendIsRefused()
+        public async Task PresensiMandiriOpensByKindShowsTheAnswerAndASecondSendIsRefused()
         {
             await StartLoggedIn();
             await Host.RunOnUi(() => TinyIoCContainer.Current.Resolve<IVersioningService>().CheckVersion());
@@ -74,6 +85,10 @@ namespace simaknext.Tests
             Host.Invoke(() => popupVm.KirimCommand.Execute(null));
             WaitFor(() => popupVm.IsGagal && !popupVm.IsBerhasil, "second send not refused");
             Assert.Contains("sudah tercatat hadir", popupVm.Pesan);
+
+            var kuliah = vm.Jadwal.ListJadwal.First(j => j.TipeKelas != "UTS" && j.IsPresensiMandiri);
+            Host.Invoke(() => Tap(page.FindByName<ListView>("TodayScheduleList").ItemTemplate, kuliah));
+            Assert.Same(kuliah, ViewModelOf<PresensiMandiriKuliahViewModel>(Shown<PresensiMandiriKuliah>()).Jadwal);
         }
 
         [Fact]

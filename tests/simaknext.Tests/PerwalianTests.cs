@@ -16,7 +16,7 @@ namespace simaknext.Tests
     public class PerwalianTests : AppTest
     {
         [Fact]
-        public async Task AkademikMenuShowsSemesterAndEightButtonsAndAlertsForClosedPerwalianAndDeniedCamera()
+        public async Task AkademikMenuShowsSemesterAndEightButtonsOpeningTheirPagesAndAlertsForClosedPerwalianAndDeniedCamera()
         {
             await StartLoggedIn("2201002", "rahasia2");
             var menu = await OpenAkademikMenu();
@@ -25,8 +25,21 @@ namespace simaknext.Tests
             var buttons = Buttons(menu);
             Assert.Equal(new[] { "Kehadiran", "Transkrip", "Scan Kehadiran", "SPP", "Perwalian", "KRS", "Pembimbingan", "Pengaduan" }, buttons.Select(b => b.Text));
 
-            Press(buttons, "Perwalian");
-            WaitAlert("Periode perwalian belum dibuka");
+            // Each button opens its page (Scan Kehadiran with the camera allowed); Perwalian, closed for this student, alerts.
+            var pages = new[] { typeof(TabbedPageKehadiran), typeof(Views.Nilai), typeof(ScanPresensiKuliah), typeof(SPP), null,
+                typeof(KRSPengumuman), typeof(Pembimbingan), typeof(ListPengaduan) };
+            foreach (var (button, halaman) in buttons.Zip(pages))
+            {
+                Press(buttons, button.Text);
+                if (halaman == null)
+                {
+                    WaitAlert("Periode perwalian belum dibuka");
+                    continue;
+                }
+                WaitFor(() => menu.Navigation.NavigationStack.Last().GetType() == halaman, button.Text + " did not open " + halaman.Name);
+                Host.WaitIdle();
+                await Host.RunOnUi(() => menu.Navigation.PopAsync());
+            }
 
             Permissions.Answers[typeof(Permissions.Camera)] = PermissionStatus.Denied;
             Press(buttons, "Scan Kehadiran");
@@ -35,7 +48,7 @@ namespace simaknext.Tests
         }
 
         [Fact]
-        public async Task PerwalianInTheFillingPeriodAddsFromThePopupDeletesSendsAndShowsHelpOnce()
+        public async Task PerwalianInTheFillingPeriodAddsFromBothPopupsDeletesSendsAndShowsHelpOnce()
         {
             await StartLoggedIn();
             Press(Buttons(await OpenAkademikMenu()), "Perwalian");
@@ -62,6 +75,12 @@ namespace simaknext.Tests
             var ditambah = vm.MataKuliahDiambil.Single(m => m.Kode == "IF303");
             Host.Invoke(() => page.ListDelete(new MenuItem { CommandParameter = ditambah }, EventArgs.Empty));
             WaitFor(() => vm.MataKuliahDiambil.All(m => m.Kode != "IF303"), "IF303 not deleted");
+
+            Click(page, "+ Supporting Course");
+            var sc = Shown<PerwalianTambahMkSc>(p => !ViewModelOf<PerwalianTambahMkViewModel>(p).IsBusy);
+            Assert.Equal(new[] { "Fotografi Digital" }, ViewModelOf<PerwalianTambahMkViewModel>(sc).MataKuliahTersedia.Select(m => m.Nama));
+            Host.Invoke(() => Find<ListView>(sc).NotifyRowTapped(0, null));
+            WaitFor(() => vm.MataKuliahDiambil.Any(m => m.Kode == "UM302") && vm.JumlahSksDiambil == 7, "UM302 not on the form");
 
             Host.Invoke(() => ((IMenuItemController)page.ToolbarItems.Single()).Activate());
             WaitAlert("Notifikasi perwalian telah dikirim ke Dr. Rina Wijayanti, M.Kom.");
@@ -93,7 +112,7 @@ namespace simaknext.Tests
         }
 
         [Fact]
-        public async Task KrsOpensAfterTheAnnouncementAddsACourseAndShowsTheRefusalOfAFullClass()
+        public async Task KrsOpensAfterTheAnnouncementAddsChangesClassDeletesAndShowsTheRefusalOfAFullClass()
         {
             await StartLoggedIn();
             await Navigate("KRSPengumuman");
@@ -128,6 +147,20 @@ namespace simaknext.Tests
 
             await Host.RunOnUi(() => krs.Navigation.PopAsync());
             WaitFor(() => krsVm.KrsDipilih.Any(k => k.Kode == "IF305" && k.KelasParalel == "B"), "KRS not reloaded with IF305");
+
+            // The rows' context actions: IF305 moves to class A once it has room, IF301 is deleted.
+            void Act(string kode, string text) => Host.Invoke(() => ((IMenuItemController)Find<ListView>(krs)
+                .TemplatedItems[krsVm.KrsDipilih.FindIndex(k => k.Kode == kode)].ContextActions.Single(m => m.Text == text)).Activate());
+            lock (Server.Store.Lock)
+            {
+                Server.Store.All("krsKelas").Single(k => (int)k["JadwalId"] == 503)["Kapasitas"] = 2;
+            }
+            Host.ActionSheetAnswers.Enqueue("Kelas A - Rabu 07:30-10:00");
+            Act("IF305", "Ganti Kelas");
+            WaitFor(() => krsVm.KrsDipilih.Any(k => k.Kode == "IF305" && k.KelasParalel == "A"), "IF305 not moved to class A");
+            Act("IF301", "Hapus");
+            WaitFor(() => krsVm.KrsDipilih.All(k => k.Kode != "IF301"), "IF301 not deleted");
+            Assert.Equal(new[] { "305 A" }, Server.Store.Rows("krsDipilih", "2201001").Select(r => $"{r["KurikulumId"]} {r["KelasParalel"]}"));
         }
 
         [Fact]

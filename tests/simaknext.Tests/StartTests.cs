@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
@@ -129,24 +130,31 @@ namespace simaknext.Tests
                 "token not registered");
             Assert.Equal("token-baru", await StoredToken());
 
-            Host.Invoke(() => CrossFirebasePushNotification.Current.OpenNotification(new Dictionary<string, object>
+            // Each type opens its page for the notification's id; the one that came in the background waits for the next resume.
+            Page Top() => Host.Invoke(() => ((NavigationPage)App.MainPage).CurrentPage);
+            foreach (var (data, opened) in new (Dictionary<string, object>, Func<Page, bool>)[]
             {
-                [NotificationType.Key] = NotificationType.Complaint,
-                ["id"] = "1"
-            }));
-            Shown<DetailPengaduan>();
-
-            Host.Invoke(() => CrossFirebasePushNotification.Current.OpenNotification(new Dictionary<string, object>
+                (new() { [NotificationType.Key] = NotificationType.Complaint, ["id"] = "2" },
+                    p => p is DetailPengaduan && ViewModelOf<DetailPengaduanViewModel>(p).Detail?.Subjek == "AC ruang R.301 rusak"),
+                (new() { [NotificationType.Key] = NotificationType.Pengumuman, ["id"] = "3", [NotificationType.BackgroundKey] = "0:1" },
+                    p => p is DetailPengumuman && ((PengumumanItem)p.BindingContext).Judul == "Libur Nasional"),
+                (new() { [NotificationType.Key] = NotificationType.NewPembimbingMessage, ["dosenId"] = "502", ["dosenNama"] = "Ir. Hendra Gunawan, M.T.", ["dosenUrutan"] = "1" },
+                    p => p is ChatPembimbingan && ViewModelOf<ChatPembimbinganViewModel>(p).Pembimbing.PegawaiId == 502),
+                (new() { [NotificationType.Key] = NotificationType.ApprovalPerwalian, ["tahunSemesterId"] = "20242" },
+                    p => p is Perwalian && ViewModelOf<PerwalianViewModel>(p).SemesterAktif.TahunSemesterId == 20242)
+            })
             {
-                [NotificationType.Key] = NotificationType.Pengumuman,
-                ["id"] = "1",
-                [NotificationType.BackgroundKey] = "0:1"
-            }));
-            Host.WaitIdle();
-            Assert.IsType<DetailPengaduan>(Host.CurrentPage);
-            Host.Sleep();
-            Host.Resume();
-            Shown<DetailPengumuman>();
+                var before = Top();
+                Host.Invoke(() => CrossFirebasePushNotification.Current.OpenNotification(data));
+                if (data.ContainsKey(NotificationType.BackgroundKey))
+                {
+                    Host.WaitIdle();
+                    Assert.Same(before, Top());
+                    Host.Sleep();
+                    Host.Resume();
+                }
+                WaitFor(() => opened(Top()), data[NotificationType.Key] + " did not open its page for its id");
+            }
 
             PesanPembimbingan diterima = null;
             MessagingCenter.Subscribe<Application, PesanPembimbingan>(this, MCKey.NewRemoteMessage, (sender, pesan) => diterima = pesan);
