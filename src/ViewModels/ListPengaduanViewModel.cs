@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
-using PropertyChanged;
 using simaknext.Models.Complaint;
 using simaknext.Services.Alert;
 using simaknext.Services.Complaint;
@@ -11,8 +10,7 @@ using Xamarin.Forms;
 
 namespace simaknext.ViewModels
 {
-    [AddINotifyPropertyChangedInterface]
-    public class ListPengaduanViewModel
+    public class ListPengaduanViewModel : ListViewModel
     {
         private readonly IComplaintServices _complaintServices;
         private readonly INavigationService _navigationService;
@@ -23,7 +21,6 @@ namespace simaknext.ViewModels
             _complaintServices = complaintServices;
             _navigationService = navigationService;
             _alertService = alertService;
-            IsInitializing = true;
         }
 
         // Set by the pages that change a ticket, so the list reloads when it appears again.
@@ -31,29 +28,17 @@ namespace simaknext.ViewModels
 
         public List<Tiket> ListTiket { get; set; }
 
-        public bool IsInitializing { get; set; }
-        public bool IsBusy { get; set; }
-        public bool IsDoneLoadingAndEmpty { get; set; }
-
-        public Command RefreshCommand => new Command(async () => await RefreshList());
         public Command NavigateNewComplaintCommand => new Command(async () => await _navigationService.NavigateAsync("BuatPengaduan", true));
 
-        public async Task RefreshList()
+        protected override async Task<bool> Load()
         {
-            IsBusy = true;
+            ListTiket = await _complaintServices.GetListTiketSayaAsync();
+            return ListTiket.Any();
+        }
 
-            try
-            {
-                ListTiket = await _complaintServices.GetListTiketSayaAsync();
-                IsDoneLoadingAndEmpty = !ListTiket.Any();
-            }
-            catch (Exception)
-            {
-                Device.BeginInvokeOnMainThread(async () => await _alertService.ShowAlert("Error", "Error saat memuat data"));
-            }
-
-            IsBusy = false;
-            IsInitializing = false;
+        protected override Task ShowLoadError(Exception e)
+        {
+            return _alertService.ShowAlert("Error", "Error saat memuat data");
         }
 
         public async Task NavigateTiketDetail(Tiket tiket)

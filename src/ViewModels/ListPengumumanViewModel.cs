@@ -2,17 +2,14 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
-using PropertyChanged;
 using simaknext.Models;
 using simaknext.Services.Alert;
 using simaknext.Services.Navigation;
 using simaknext.Services.Pengumuman;
-using Xamarin.Forms;
 
 namespace simaknext.ViewModels
 {
-    [AddINotifyPropertyChangedInterface]
-    public class ListPengumumanViewModel
+    public class ListPengumumanViewModel : ListViewModel
     {
         private readonly IPengumumanService _pengumumanService;
         private readonly INavigationService _navigationService;
@@ -23,31 +20,19 @@ namespace simaknext.ViewModels
             _pengumumanService = pengumumanService;
             _navigationService = navigationService;
             _alertService = alertService;
-            IsInitializing = true;
         }
 
         public List<PengumumanItem> Pengumuman { get; set; }
 
-        public bool IsInitializing { get; set; }
-        public bool IsBusy { get; set; }
-        public bool IsDoneLoadingAndEmpty { get; set; }
-
-        public Command RefreshCommand => new Command(async () => await RefreshList());
-
-        public async Task RefreshList()
+        protected override async Task<bool> Load()
         {
-            IsBusy = true;
-            try
-            {
-                Pengumuman = await _pengumumanService.GetAllPengumuman();
-                IsDoneLoadingAndEmpty = !Pengumuman.Any();
-            }
-            catch (Exception e)
-            {
-                Device.BeginInvokeOnMainThread(async () => await _alertService.ShowAlert("Error", e.Message));
-            }
-            IsBusy = false;
-            IsInitializing = false;
+            Pengumuman = await _pengumumanService.GetAllPengumuman();
+            return Pengumuman.Any();
+        }
+
+        protected override Task ShowLoadError(Exception e)
+        {
+            return _alertService.ShowAlert("Error", e.Message);
         }
 
         public async Task NavigateDetail(PengumumanItem pengumuman)
