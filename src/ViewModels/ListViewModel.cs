@@ -4,10 +4,8 @@ using Xamarin.Forms;
 
 namespace simaknext.ViewModels
 {
-    /// <summary>
-    /// A page that loads one list. Fody weaves the auto-properties here and in derived classes,
-    /// as BaseViewModel implements INotifyPropertyChanged.
-    /// </summary>
+    // A page that loads one list. Fody weaves the auto-properties here and in derived classes,
+    // as BaseViewModel implements INotifyPropertyChanged.
     public abstract class ListViewModel : BaseViewModel
     {
         private readonly string _loadErrorMessage;
