@@ -61,11 +61,17 @@ namespace simaknext.ViewModels
         {
             IsBusy = true;
 
-            // The two loads run one after the other, and IsBusy clears only after both return.
-            SemesterAktif = await _jadwalService.GetSemesterAktifAsync();
-            SemesterPerwalian = await _perwalianService.GetCurrentSemesterPerwalian();
-
-            IsBusy = false;
+            // The two loads run one after the other, and IsBusy clears after both return or
+            // either throws.
+            try
+            {
+                SemesterAktif = await _jadwalService.GetSemesterAktifAsync();
+                SemesterPerwalian = await _perwalianService.GetCurrentSemesterPerwalian();
+            }
+            finally
+            {
+                IsBusy = false;
+            }
         }
 
         private void PopulateButtons()

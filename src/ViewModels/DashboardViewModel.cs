@@ -129,13 +129,20 @@ namespace simaknext.ViewModels
                     IsErrorJadwal = false;
                 }
 
-                // Runs inside the same try, so an exception from token registration also sets
-                // IsErrorJadwal, even after the schedule has loaded.
-                var storedToken = await _cloudMessagingService.GetStoredToken();
-                await _cloudMessagingService
-                    .RegisterToken(storedToken,
-                    "RALVEROMobileStudent",
-                    Device.RuntimePlatform);
+                // Token registration has its own try, so its failure leaves the loaded schedule
+                // shown.
+                try
+                {
+                    var storedToken = await _cloudMessagingService.GetStoredToken();
+                    await _cloudMessagingService
+                        .RegisterToken(storedToken,
+                        "RALVEROMobileStudent",
+                        Device.RuntimePlatform);
+                }
+                catch (Exception)
+                {
+                    // The next schedule load registers the token again.
+                }
 
             }
             catch (Exception)

@@ -46,6 +46,10 @@ namespace simaknext.ViewModels
                 {
                     IsDoneLoadingAndEmpty = true;
                 }
+                else
+                {
+                    IsDoneLoadingAndEmpty = false;
+                }
             }
             catch (Exception)
             {

@@ -42,21 +42,28 @@ namespace simaknext.ViewModels
         {
             List<MataKuliahTersediaItem> results;
 
-            if (IsSupportingCourse)
+            try
             {
-                results = await _perwalianService.GetMataKuliahScTersediaSayaAsync(SemesterAktif.TahunSemesterId);
-            }
-            else
-            {
-                results = await _perwalianService.GetMataKuliahWajibTersediaSayaAsync(SemesterAktif.TahunSemesterId);
-            }
+                if (IsSupportingCourse)
+                {
+                    results = await _perwalianService.GetMataKuliahScTersediaSayaAsync(SemesterAktif.TahunSemesterId);
+                }
+                else
+                {
+                    results = await _perwalianService.GetMataKuliahWajibTersediaSayaAsync(SemesterAktif.TahunSemesterId);
+                }
 
-            // Two collections are built from the same results. MataKuliahTersedia is displayed,
-            // and Unfiltered is the source every search starts from, so a new search never narrows
-            // an earlier result.
-            MataKuliahTersedia = new ObservableCollection<MataKuliahTersediaItem>(results);
-            MataKuliahTersediaUnfiltered = new ObservableCollection<MataKuliahTersediaItem>(results);
-            this.IsBusy = false;
+                // Two collections are built from the same results. MataKuliahTersedia is displayed,
+                // and Unfiltered is the source every search starts from, so a new search never narrows
+                // an earlier result.
+                MataKuliahTersedia = new ObservableCollection<MataKuliahTersediaItem>(results);
+                MataKuliahTersediaUnfiltered = new ObservableCollection<MataKuliahTersediaItem>(results);
+            }
+            finally
+            {
+                // Also after a failed load, so the popup stops showing loading.
+                this.IsBusy = false;
+            }
         }
 
 

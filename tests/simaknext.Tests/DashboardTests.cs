@@ -132,8 +132,11 @@ namespace simaknext.Tests
         [Fact]
         public async Task DashboardSectionsShowEmptyAndErrorAndAnUnknownAnnouncementAlerts()
         {
-            // A malformed quiz row makes the server fail the quiz list only.
+            // A malformed quiz row makes the server fail the quiz list only, a malformed token row
+            // the push token registration only.
             Server.Store.Table("quiz").Add(new JsonObject { ["Nim"] = "2301003", ["OffsetHari"] = 0, ["Jam"] = "rusak" });
+            Server.Store.Table("tokenPerangkat").Add("rusak");
+            CrossFirebasePushNotification.Current.RefreshToken("token-gagal");
             await StartLoggedIn("2301003", "rahasia3");
             await Navigate("Dashboard");
             var vm = ViewModelOf<DashboardViewModel>(Shown<Dashboard>());

@@ -45,6 +45,10 @@ namespace simaknext.Tests
             Press(buttons, "Scan Kehadiran");
             WaitAlert("Aplikasi tidak diberi permission mengakses kamera");
             Assert.Same(menu, Host.CurrentPage);
+
+            // With the server out of reach the menu still stops loading.
+            Environment.SetEnvironmentVariable("SIMAK_SERVER", "http://127.0.0.1:1");
+            await OpenAkademikMenu();
         }
 
         [Fact]
@@ -81,6 +85,12 @@ namespace simaknext.Tests
             Assert.Equal(new[] { "Fotografi Digital" }, ViewModelOf<PerwalianTambahMkViewModel>(sc).MataKuliahTersedia.Select(m => m.Nama));
             Host.Invoke(() => Find<ListView>(sc).NotifyRowTapped(0, null));
             WaitFor(() => vm.MataKuliahDiambil.Any(m => m.Kode == "UM302") && vm.JumlahSksDiambil == 7, "UM302 not on the form");
+
+            // With the server out of reach the popup still stops loading.
+            Environment.SetEnvironmentVariable("SIMAK_SERVER", "http://127.0.0.1:1");
+            Click(page, "+ MK Wajib");
+            Shown<PerwalianTambahMkWajib>(p => !ViewModelOf<PerwalianTambahMkViewModel>(p).IsBusy);
+            Environment.SetEnvironmentVariable("SIMAK_SERVER", Server.Url);
 
             Host.Invoke(() => ((IMenuItemController)page.ToolbarItems.Single()).Activate());
             WaitAlert("Notifikasi perwalian telah dikirim ke Dr. Rina Wijayanti, M.Kom.");

@@ -129,6 +129,10 @@ namespace simaknext.ViewModels.KRS
             {
                 IsDoneLoadingAndEmpty = true;
             }
+            else
+            {
+                IsDoneLoadingAndEmpty = false;
+            }
         }
 
         /// <summary>
