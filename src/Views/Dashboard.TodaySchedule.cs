@@ -25,21 +25,21 @@ namespace simaknext.Views
 			// created per row.
 			TodayScheduleList.ItemTemplate = new DataTemplate(() =>
 			{
-				Label atas2 = new Label() { TextColor = Color.FromHex("#292929"), Margin = new Thickness(0, 0, 0, 5) };
-				atas2.SetBinding(Label.TextProperty, "NamaMK");
+				Label namaMkLabel = new Label() { TextColor = Color.FromHex("#292929"), Margin = new Thickness(0, 0, 0, 5) };
+				namaMkLabel.SetBinding(Label.TextProperty, "NamaMK");
 
 				Label kodeKelas = new Label() { TextColor = Color.FromHex("#4D4D4D"), FontSize = 12 };
 				kodeKelas.SetBinding(Label.TextProperty, "FormatKodeKelasParalel");
 
-				StackLayout atas3 = new StackLayout()
+				StackLayout namaMkStack = new StackLayout()
 				{
-					Children = { atas2, kodeKelas },
+					Children = { namaMkLabel, kodeKelas },
 					Spacing = 0,
 					Margin = new Thickness(0, 5, 0, 5)
 				};
 				// Name and class code share column 1 with the room line and spread into column 2.
-				Grid.SetColumn(atas3, 1);
-				Grid.SetColumnSpan(atas3, 2);
+				Grid.SetColumn(namaMkStack, 1);
+				Grid.SetColumnSpan(namaMkStack, 2);
 
 				Image image = new Image()
 				{
@@ -50,49 +50,49 @@ namespace simaknext.Views
 				image.Source = ImageSource.FromFile("iconlocation.png");
 				// The "Ruang" text only shows until the binding context is set, when Ruang
 				// replaces it.
-				Label atas5 = new Label() { TextColor = Color.FromHex("#4D4D4D"), FontSize = 16, Margin = new Thickness(0, 5, 0, 0), Text="Ruang" };
-				atas5.SetBinding(Label.TextProperty, "Ruang");
+				Label ruangLabel = new Label() { TextColor = Color.FromHex("#4D4D4D"), FontSize = 16, Margin = new Thickness(0, 5, 0, 0), Text="Ruang" };
+				ruangLabel.SetBinding(Label.TextProperty, "Ruang");
 
-				StackLayout atas6 = new StackLayout()
+				StackLayout ruangStack = new StackLayout()
 				{
-					Children = { image, atas5 },
+					Children = { image, ruangLabel },
 					Orientation = StackOrientation.Horizontal,
 					Spacing = 10,
 					HorizontalOptions = LayoutOptions.Start,
 					VerticalOptions = LayoutOptions.Start,
 					Margin = new Thickness(0, 0, 0, 0)
 				};
-				Grid.SetColumn(atas6, 1);
-				Grid.SetColumnSpan(atas6, 2);
+				Grid.SetColumn(ruangStack, 1);
+				Grid.SetColumnSpan(ruangStack, 2);
 
-				Label atas7 = new Label() { 
+				Label tipeKelasLabel = new Label() { 
 					TextColor = Color.White,
 					BackgroundColor = Color.FromRgb(100,100,100),
 					FontSize = 12,
 					VerticalTextAlignment = TextAlignment.Center,
 					HorizontalTextAlignment = TextAlignment.Center,
 					Margin = new Thickness(0, 5, 0, 5)};
-				atas7.SetBinding(Label.TextProperty, "FormatTipeKelas");
-				atas7.SetBinding(Label.BackgroundColorProperty, "WarnaTipeKelas");
+				tipeKelasLabel.SetBinding(Label.TextProperty, "FormatTipeKelas");
+				tipeKelasLabel.SetBinding(Label.BackgroundColorProperty, "WarnaTipeKelas");
 				// Keeps the 77x25 badge at its size at the top instead of stretching over both
 				// rows.
-				atas7.VerticalOptions = LayoutOptions.Start;
-				atas7.WidthRequest = 77;
-				atas7.HeightRequest = 25;
+				tipeKelasLabel.VerticalOptions = LayoutOptions.Start;
+				tipeKelasLabel.WidthRequest = 77;
+				tipeKelasLabel.HeightRequest = 25;
 
-				StackLayout atas8 = new StackLayout()
+				StackLayout tipeKelasStack = new StackLayout()
 				{
-					Children = { atas7 },
+					Children = { tipeKelasLabel },
 					Spacing = 5,
 					HorizontalOptions = LayoutOptions.End,
 					Margin = new Thickness(10,0,0,0)
 				};
-				// atas has no row definitions, so this row span runs over rows Grid adds on
+				// detailGrid has no row definitions, so this row span runs over rows Grid adds on
 				// demand.
-				Grid.SetColumn(atas8, 2);
-				Grid.SetRowSpan(atas8, 2);
+				Grid.SetColumn(tipeKelasStack, 2);
+				Grid.SetRowSpan(tipeKelasStack, 2);
 
-				Grid atas = new Grid
+				Grid detailGrid = new Grid
 				{
 					ColumnSpacing = 0,
 					RowSpacing = 0,
@@ -105,11 +105,11 @@ namespace simaknext.Views
 							new ColumnDefinition { Width = new GridLength(1, GridUnitType.Star) },
 					   },
 					Children = {
-							atas3, atas6, atas8
+							namaMkStack, ruangStack, tipeKelasStack
 					}
 				};
 
-				Label jadwal1 = new Label {
+				Label jamMulaiLabel = new Label {
 					TextColor = Color.White,
 					FontSize = 16, VerticalTextAlignment = TextAlignment.Start,
 					HorizontalTextAlignment = TextAlignment.Center,
@@ -119,24 +119,24 @@ namespace simaknext.Views
 				};
 				// If JamMulai is a TimeSpan, the colon must be escaped, because TimeSpan custom
 				// formats do not accept an unescaped literal.
-				jadwal1.SetBinding(Label.TextProperty, new Binding("JamMulai", stringFormat: "{0:hh\\:mm}"));
-				StackLayout jam = new StackLayout()
+				jamMulaiLabel.SetBinding(Label.TextProperty, new Binding("JamMulai", stringFormat: "{0:hh\\:mm}"));
+				StackLayout jamMulaiStack = new StackLayout()
 				{
-					Children = { jadwal1 },
+					Children = { jamMulaiLabel },
 					HorizontalOptions = LayoutOptions.Center,
 					VerticalOptions = LayoutOptions.FillAndExpand,
 					Spacing = 0,
 					Margin = new Thickness(0, 0, 0, 0),
 				};
-				Grid.SetColumn(jam, 0);
-				ContentView content = new ContentView
+				Grid.SetColumn(jamMulaiStack, 0);
+				ContentView jamMulaiView = new ContentView
 				{
-					Content = jam
+					Content = jamMulaiStack
 				};
-				// content and content2 share cell 0,0, so the "|" divider is drawn over the
+				// jamMulaiView and dividerView share cell 0,0, so the "|" divider is drawn over the
 				// start-time block.
-				Grid.SetRow(content, 0);
-				Grid.SetColumn(content, 0);
+				Grid.SetRow(jamMulaiView, 0);
+				Grid.SetColumn(jamMulaiView, 0);
 				// A left margin of 19.5 puts the divider near the middle of the 45-wide time
 				// labels.
 				Label line = new Label
@@ -148,15 +148,15 @@ namespace simaknext.Views
 					VerticalOptions = LayoutOptions.CenterAndExpand,
 					HorizontalOptions = LayoutOptions.Center,
 				};
-				ContentView content2 = new ContentView
+				ContentView dividerView = new ContentView
 				{
 					Content = line,
 				};
-				Grid.SetRow(content2, 0);
-				Grid.SetColumn(content2, 0);
-				Grid.SetRowSpan(content2, 1);
+				Grid.SetRow(dividerView, 0);
+				Grid.SetColumn(dividerView, 0);
+				Grid.SetRowSpan(dividerView, 1);
 
-				Label jadwal2 = new Label
+				Label jamSelesaiLabel = new Label
 				{
 					TextColor = Color.White,
 					BackgroundColor = Color.FromRgb(194, 71, 99),
@@ -165,18 +165,18 @@ namespace simaknext.Views
 					VerticalTextAlignment = TextAlignment.End,
 					HorizontalTextAlignment = TextAlignment.Center
 				};
-				jadwal2.SetBinding(Label.TextProperty, new Binding("JamSelesai", stringFormat: "{0:hh\\:mm}"));
-				StackLayout end = new StackLayout()
+				jamSelesaiLabel.SetBinding(Label.TextProperty, new Binding("JamSelesai", stringFormat: "{0:hh\\:mm}"));
+				StackLayout jamSelesaiStack = new StackLayout()
 				{
-					Children = { jadwal2 },
+					Children = { jamSelesaiLabel },
 					HorizontalOptions = LayoutOptions.Start,
 					VerticalOptions = LayoutOptions.End,
 					Spacing = 0,
 					Margin = new Thickness(0, 0, 0, 0)
 				};
-				Grid.SetColumn(end, 0);
-				Grid.SetRow(end, 1);
-				MyLabel label = new MyLabel
+				Grid.SetColumn(jamSelesaiStack, 0);
+				Grid.SetRow(jamSelesaiStack, 1);
+				MyLabel presensiLabel = new MyLabel
 				{
 					FontFamily = "Sofia Pro Bold.ttf#Sofia Pro Bold",
 					FormattedText = new FormattedString
@@ -197,26 +197,26 @@ namespace simaknext.Views
                 };
 				// The button takes its colour from the class-type badge, so both show the same
 				// colour.
-				label.SetBinding(MyLabel.BackgroundColorProperty, "WarnaTipeKelas");
-				IconImageSource presensi = new IconImageSource()
+				presensiLabel.SetBinding(MyLabel.BackgroundColorProperty, "WarnaTipeKelas");
+				IconImageSource presensiIcon = new IconImageSource()
 				{
 					Icon = "fas-laptop",
 					Size = 25,
 					Color = Color.White,
 				};
 
-				Image image2 = new IconImage
+				Image presensiImage = new IconImage
 				{
-					Source = presensi,
+					Source = presensiIcon,
 					HeightRequest= 25,
 					WidthRequest= 25,
 					Margin = new Thickness(15, 0, 0, 0)
 				};
-				label.Image = image2;
+				presensiLabel.Image = presensiImage;
 
-				Frame button2 = new Frame
+				Frame presensiButton = new Frame
 				{
-					Content = label,
+					Content = presensiLabel,
 					Padding = 0,
 					HasShadow = false,
 					Margin = new Thickness(20, 0, 0, 0),
@@ -230,16 +230,16 @@ namespace simaknext.Views
 				// The tap carries the row's JadwalItem; the button shows only on a row with
 				// IsPresensiMandiri.
 				tap.SetBinding(TapGestureRecognizer.CommandParameterProperty, ".");
-				button2.SetBinding(VisualElement.IsVisibleProperty, "IsPresensiMandiri");
-				button2.GestureRecognizers.Add(tap);
-				button2.SetBinding(Frame.BackgroundColorProperty, "WarnaTipeKelas");
-				Grid.SetColumn(button2, 2);
-				Grid.SetRowSpan(button2, 2);
+				presensiButton.SetBinding(VisualElement.IsVisibleProperty, "IsPresensiMandiri");
+				presensiButton.GestureRecognizers.Add(tap);
+				presensiButton.SetBinding(Frame.BackgroundColorProperty, "WarnaTipeKelas");
+				Grid.SetColumn(presensiButton, 2);
+				Grid.SetRowSpan(presensiButton, 2);
 
 				// A missing key counts as "OFF". Only the exact, case-sensitive string "ON"
 				// enables the attendance layout.
-				var absrc = (SimakConfig.Instance.GetData("ab_PelaksanaanPresensi") ?? "OFF").ToString();
-				var absrc2 = (SimakConfig.Instance.GetData("ab_PresensiKaryawan") ?? "OFF").ToString();
+				var pelaksanaanPresensi = (SimakConfig.Instance.GetData("ab_PelaksanaanPresensi") ?? "OFF").ToString();
+				var presensiKaryawan = (SimakConfig.Instance.GetData("ab_PresensiKaryawan") ?? "OFF").ToString();
 				// Column widths: 55 for the times, the rest for details, and 157 to fit the
 				// 121-wide button plus its 20 margin.
 				Grid jadwal = new Grid
@@ -259,7 +259,7 @@ namespace simaknext.Views
 						   new RowDefinition { Height = new GridLength(1, GridUnitType.Star) }
 					  },
 					Children = {
-							{atas, 1, 0 }, content, content2, { end, 0, 1 }, button2
+							{detailGrid, 1, 0 }, jamMulaiView, dividerView, { jamSelesaiStack, 0, 1 }, presensiButton
 					}
 				};
 
@@ -273,13 +273,13 @@ namespace simaknext.Views
 				};
 				// Either flag is enough to show the attendance layout with times and button.
 				// Otherwise only the details grid is shown.
-				if (absrc == "ON" || absrc2 == "ON")
+				if (pelaksanaanPresensi == "ON" || presensiKaryawan == "ON")
 				{
 					absensi.Content = jadwal;
 				}
 				else
 				{
-					absensi.Content = atas;
+					absensi.Content = detailGrid;
 				}
 
 				Frame valueFrame = new Frame
