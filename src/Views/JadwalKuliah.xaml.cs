@@ -1,19 +1,19 @@
+using simaknext.ViewModels;
+using System.Threading.Tasks;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
 namespace simaknext.Views {
-    
-    
-    [global::Xamarin.Forms.Xaml.XamlCompilation(global::Xamarin.Forms.Xaml.XamlCompilationOptions.Compile)]
-    public partial class JadwalKuliah : global::Xamarin.Forms.ContentView {
-        
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class JadwalKuliah : ContentView {
         public JadwalKuliah() {
-            {
-                this.InitializeComponent();
-                this.BindingContext = TinyIoC.TinyIoCContainer.Current.Resolve<simaknext.ViewModels.JadwalKuliahViewModel>();
-                var vm = BindingContext as simaknext.ViewModels.JadwalKuliahViewModel;
-                if (vm != null) {
-                    // Runs on a background thread and is not awaited, so the constructor returns
-                    // before the timetable has loaded.
-                    _ = System.Threading.Tasks.Task.Run(async () => { await vm.RefreshList(); });
-                }
+            InitializeComponent();
+            BindingContext = TinyIoC.TinyIoCContainer.Current.Resolve<JadwalKuliahViewModel>();
+            var vm = BindingContext as JadwalKuliahViewModel;
+            if (vm != null) {
+                // Runs on a background thread and is not awaited, so the constructor returns
+                // before the timetable has loaded.
+                _ = Task.Run(async () => { await vm.RefreshList(); });
             }
         }
     }
