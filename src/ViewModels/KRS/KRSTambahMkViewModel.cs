@@ -57,7 +57,7 @@ namespace simaknext.ViewModels.KRS
             IsBusy = true;
             // Reset on every load, because it is only ever set to true below.
             IsDoneLoadingAndEmpty = false;
-            List<MataKuliahTersediaItem> joined2;
+            List<MataKuliahTersediaItem> tersedia;
             try
             {
                 if (Device.RuntimePlatform == Device.Android)
@@ -79,12 +79,12 @@ namespace simaknext.ViewModels.KRS
                 // kalo data2 mata kuliah wajib sd null (kalo di Sem Aktif Sd null), maka samain aja tampilan mata kuliahnya dengan supporting course mode
                 if (_mkDisarankan.Count == 0)
                 {
-                    joined2 = all.OrderBy(x => x.Kode).ToList();
+                    tersedia = all.OrderBy(x => x.Kode).ToList();
                 }
                 else
                 {
                     // intinya: kode satu mata kuliah di data-data: all, dan yang disarankan (_mkDisarankan), serta flag "IsDisarankan" wajib SAMA!
-                    joined2 = (from mk in all // jadi left joinnya dari all ke _mkDisarankan
+                    tersedia = (from mk in all // jadi left joinnya dari all ke _mkDisarankan
                                join saran in _mkDisarankan on mk.Kode equals saran.Kode into joined1
                                from j in joined1.DefaultIfEmpty()
                                select new
@@ -113,19 +113,19 @@ namespace simaknext.ViewModels.KRS
             {
                 // On failure the list is emptied, which also sets IsDoneLoadingAndEmpty. The alert
                 // is posted to the main thread.
-                joined2 = new List<MataKuliahTersediaItem>();
+                tersedia = new List<MataKuliahTersediaItem>();
                 Device.BeginInvokeOnMainThread(async () =>
                 {
-                    await Xamarin.Forms.Application.Current.MainPage.DisplayAlert("Error", "Gagal memuat data", "OK");
+                    await Application.Current.MainPage.DisplayAlert("Error", "Gagal memuat data", "OK");
                 });
             }
 
             // Two separate collections from the same list. Search can swap MataKuliahTersedia
             // while the unfiltered copy stays whole.
-            MataKuliahTersedia = new ObservableCollection<MataKuliahTersediaItem>(joined2);
-            MataKuliahTersediaUnfiltered = new ObservableCollection<MataKuliahTersediaItem>(joined2);
+            MataKuliahTersedia = new ObservableCollection<MataKuliahTersediaItem>(tersedia);
+            MataKuliahTersediaUnfiltered = new ObservableCollection<MataKuliahTersediaItem>(tersedia);
             IsBusy = false;
-            if (!joined2.Any())
+            if (!tersedia.Any())
             {
                 IsDoneLoadingAndEmpty = true;
             }
@@ -183,13 +183,13 @@ namespace simaknext.ViewModels.KRS
                 // Reload only after the add succeeds, so the list reflects the saved KRS. On
                 // failure neither the reload nor NeedToRefresh happens.
                 await LoadData();
-                await Xamarin.Forms.Application.Current.MainPage.DisplayAlert("Sukses", parameter.Kode + " - " + parameter.Nama + " sudah ditambahkan ke KRS", "OK");
+                await Application.Current.MainPage.DisplayAlert("Sukses", parameter.Kode + " - " + parameter.Nama + " sudah ditambahkan ke KRS", "OK");
                 // Makes the KRS page reload its data.
                 KRSViewModel.NeedToRefresh = true;
             }
             catch (Exception ex)
             {
-                await Xamarin.Forms.Application.Current.MainPage.DisplayAlert("Gagal Menambahkan " + parameter.Kode + " - " + parameter.Nama, ex.Message, "OK");
+                await Application.Current.MainPage.DisplayAlert("Gagal Menambahkan " + parameter.Kode + " - " + parameter.Nama, ex.Message, "OK");
             }
 
             IsSaving = false;
