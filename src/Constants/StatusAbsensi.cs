@@ -4,10 +4,6 @@ namespace simaknext.Constants
 {
     public class StatusAbsensi
     {
-        public StatusAbsensi()
-        {
-        }
-
         /// <summary>
         /// Full labels for attendance codes. Only "H" counts as present when attendance is tallied.
         /// </summary>

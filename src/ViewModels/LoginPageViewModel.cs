@@ -1,4 +1,5 @@
 using System;
+using System.Threading.Tasks;
 using System.Windows.Input;
 using PropertyChanged;
 using simaknext.Services.Authentication;
@@ -36,7 +37,7 @@ namespace simaknext.ViewModels
         public string Password { get; set; }
         public bool IsLoading { get; set; }
 
-        public async System.Threading.Tasks.Task Initialize()
+        public async Task Initialize()
         {
             this.IsLoading = true;
 
@@ -46,7 +47,7 @@ namespace simaknext.ViewModels
                 // the whole automatic sign-in.
                 Device.BeginInvokeOnMainThread(async () =>
                 {
-                    await System.Threading.Tasks.Task.Delay(500);
+                    await Task.Delay(500);
                     await LoginSuccess();
                     IsLoading = false;
                 });
@@ -60,10 +61,10 @@ namespace simaknext.ViewModels
         public ICommand LoginCommand => new Command(async () => await Login());
 
 
-        private async System.Threading.Tasks.Task LoginSuccess()
+        private async Task LoginSuccess()
         {
             await _navigationService.NavigateAsync("MainDashboard", true);
-            await System.Threading.Tasks.Task.Delay(100);
+            await Task.Delay(100);
             // for notification. It will prevent navigation error.
             MessagingCenter.Send<Application>(App.Current, "NavigateFromNotification");
             // Login is dropped after the dashboard is pushed, so Back from the dashboard cannot
@@ -72,7 +73,7 @@ namespace simaknext.ViewModels
 
         }
 
-        private async System.Threading.Tasks.Task Login()
+        private async Task Login()
         {
             this.IsLoading = true;
 

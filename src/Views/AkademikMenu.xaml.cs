@@ -25,7 +25,6 @@ namespace simaknext.Views
 			InitializeComponent();
 			BindingContext = TinyIoCContainer.Current.Resolve<AkademikMenuViewModel>();
 			On<Xamarin.Forms.PlatformConfiguration.iOS>().SetUseSafeArea(true);
-			var width = Xamarin.Forms.Application.Current.MainPage.Width;
 		}
 
 		protected override void OnAppearing()

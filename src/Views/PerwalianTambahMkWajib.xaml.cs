@@ -2,15 +2,14 @@ namespace simaknext.Views
 {
     using System;
     using System.Threading.Tasks;
-    using System.Xml.Serialization;
     using Models;
-    using Plugin.FirebasePushNotification;
     using Rg.Plugins.Popup.Extensions;
+    using Rg.Plugins.Popup.Pages;
     using TinyIoC;
     using Xamarin.Forms;
     using Xamarin.Forms.Xaml;
 
-    public partial class PerwalianTambahMkWajib:global::Rg.Plugins.Popup.Pages.PopupPage
+    public partial class PerwalianTambahMkWajib : PopupPage
     {
         /// <summary>
         /// Set on the first accepted tap and never reset, so each pop-up instance adds at most one
@@ -65,7 +64,7 @@ namespace simaknext.Views
         }
     }
 
-    public partial class PerwalianTambahMkSc : global::Rg.Plugins.Popup.Pages.PopupPage
+    public partial class PerwalianTambahMkSc : PopupPage
     {
         private bool _isSending = false;
 
@@ -112,7 +111,7 @@ namespace simaknext.Views
 
 
 
-    public partial class PerwalianInitialHelpScreen : global::Rg.Plugins.Popup.Pages.PopupPage
+    public partial class PerwalianInitialHelpScreen : PopupPage
     {
 
         public PerwalianInitialHelpScreen()
