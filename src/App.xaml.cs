@@ -2,6 +2,7 @@ using System;
 using System.Globalization;
 using Plugin.FirebasePushNotification;
 using Plugin.FirebasePushNotification.Abstractions;
+using simaknext.Constants;
 using simaknext.Models;
 using simaknext.Models.Complaint;
 using simaknext.Models.Pembimbingan;
@@ -200,20 +201,20 @@ namespace simaknext
             var cachedLogin = await cache.GetObject<LoginMahasiswa>("LOGIN");
             if (cachedLogin != null)
             {
-                await cmService.RegisterToken(fcmToken, "RALVEROMobileStudent", Device.RuntimePlatform);
+                await cmService.RegisterToken(fcmToken, FirebaseApplication.Code, Device.RuntimePlatform);
             }
         }
 
         private static async void HandleOnNotificationOpened(object source, FirebasePushNotificationResponseEventArgs args)
         {
             // Notifications without notificationType are ignored, as are unknown types.
-            if (args.Data.ContainsKey("notificationType"))
+            if (args.Data.ContainsKey(NotificationType.Key))
             {
                 var navService = TinyIoCContainer.Current.Resolve<INavigationService>();
 
-                switch (args.Data["notificationType"].ToString())
+                switch (args.Data[NotificationType.Key].ToString())
                 {
-                    case "complaint":
+                    case NotificationType.Complaint:
                         // A non-numeric id ends handling with no navigation.
                         if (!int.TryParse(args.Data["id"].ToString(), out var complaintId))
                         {
@@ -223,14 +224,14 @@ namespace simaknext
                         // publishes NavigateFromNotification, and the subscriber removes itself
                         // after one navigation so a later resume does not open the page again.
                         // Without the key the page opens at once.
-                        if (args.Data.ContainsKey("google.message_id"))
+                        if (args.Data.ContainsKey(NotificationType.BackgroundKey))
                         {
-                            MessagingCenter.Subscribe<Application>(Current, "NavigateFromNotification",
+                            MessagingCenter.Subscribe<Application>(Current, MCKey.NavigateFromNotification,
                                 async sender =>
                                 {
                                     await navService.NavigateAsync(nameof(DetailPengaduan),
                                         new Tiket { Id = complaintId });
-                                    MessagingCenter.Unsubscribe<Application>(Current, "NavigateFromNotification");
+                                    MessagingCenter.Unsubscribe<Application>(Current, MCKey.NavigateFromNotification);
                                 });
                         }
                         else
@@ -240,7 +241,7 @@ namespace simaknext
                         }
 
                         break;
-                    case "newPembimbingMessage":
+                    case NotificationType.NewPembimbingMessage:
                         var dosenId = int.Parse(args.Data["dosenId"].ToString());
                         var dosenNama = args.Data["dosenNama"].ToString();
                         // Urutan is null when dosenUrutan is not a number.
@@ -252,13 +253,13 @@ namespace simaknext
                             IsPembimbingLuar = false,
                             Urutan = dosenUrutan
                         };
-                        if (args.Data.ContainsKey("google.message_id"))
+                        if (args.Data.ContainsKey(NotificationType.BackgroundKey))
                         {
-                            MessagingCenter.Subscribe<Application>(Current, "NavigateFromNotification",
+                            MessagingCenter.Subscribe<Application>(Current, MCKey.NavigateFromNotification,
                                 async sender =>
                                 {
                                     await navService.NavigateAsync(nameof(ChatPembimbingan), pembimbingItem);
-                                    MessagingCenter.Unsubscribe<Application>(Current, "NavigateFromNotification");
+                                    MessagingCenter.Unsubscribe<Application>(Current, MCKey.NavigateFromNotification);
                                 });
                         }
                         else
@@ -267,17 +268,17 @@ namespace simaknext
                         }
 
                         break;
-                    case "approvalPerwalian":
+                    case NotificationType.ApprovalPerwalian:
                         // A non-numeric tahunSemesterId falls back to 0, and navigation still
                         // happens.
                         var tahunSemesterId = int.TryParse(args.Data["tahunSemesterId"].ToString(), out var semesterId) ? semesterId : 0;
-                        if (args.Data.ContainsKey("google.message_id"))
+                        if (args.Data.ContainsKey(NotificationType.BackgroundKey))
                         {
-                            MessagingCenter.Subscribe<Application>(Current, "NavigateFromNotification",
+                            MessagingCenter.Subscribe<Application>(Current, MCKey.NavigateFromNotification,
                                 async sender =>
                                 {
                                     await navService.NavigateAsync(nameof(Perwalian), new SemesterInfo { TahunSemesterId = tahunSemesterId });
-                                    MessagingCenter.Unsubscribe<Application>(Current, "NavigateFromNotification");
+                                    MessagingCenter.Unsubscribe<Application>(Current, MCKey.NavigateFromNotification);
                                 });
                         }
                         else
@@ -286,19 +287,19 @@ namespace simaknext
                         }
 
                         break;
-                    case "pengumuman":
+                    case NotificationType.Pengumuman:
                         if (!int.TryParse(args.Data["id"].ToString(), out var pengumumanId))
                         {
                             break;
                         }
-                        if (args.Data.ContainsKey("google.message_id"))
+                        if (args.Data.ContainsKey(NotificationType.BackgroundKey))
                         {
-                            MessagingCenter.Subscribe<Application>(Current, "NavigateFromNotification",
+                            MessagingCenter.Subscribe<Application>(Current, MCKey.NavigateFromNotification,
                                 async sender =>
                                 {
                                     await navService.NavigateAsync(nameof(DetailPengumuman),
                                         new PengumumanItem { Id = pengumumanId });
-                                    MessagingCenter.Unsubscribe<Application>(Current, "NavigateFromNotification");
+                                    MessagingCenter.Unsubscribe<Application>(Current, MCKey.NavigateFromNotification);
                                 });
                         }
                         else
@@ -318,17 +319,17 @@ namespace simaknext
         /// </summary>
         private static void HandleOnNotificationReceived(object source, FirebasePushNotificationDataEventArgs args)
         {
-            if (args.Data.ContainsKey("notificationType"))
+            if (args.Data.ContainsKey(NotificationType.Key))
             {
-                switch (args.Data["notificationType"].ToString())
+                switch (args.Data[NotificationType.Key].ToString())
                 {
-                    case "newPembimbingMessage":
+                    case NotificationType.NewPembimbingMessage:
                         try
                         {
                             var pesanBaru = JsonConvert.DeserializeObject<PesanPembimbingan>(args.Data["newMessage"].ToString());
                             // Publishes the decoded message to every subscriber of
                             // NewRemoteMessage.
-                            MessagingCenter.Send(Current, "NewRemoteMessage", pesanBaru);
+                            MessagingCenter.Send(Current, MCKey.NewRemoteMessage, pesanBaru);
                         }
                         catch (JsonException)
                         {
@@ -348,7 +349,7 @@ namespace simaknext
         {
             // Sent on every resume. If no notification left a subscriber, nothing listens and
             // nothing happens.
-            MessagingCenter.Send<Application>(this, "NavigateFromNotification");
+            MessagingCenter.Send<Application>(this, MCKey.NavigateFromNotification);
         }
 
         /// <summary>
@@ -411,7 +412,7 @@ namespace simaknext
             }
 
             // Lets pages listening for ThemeChange refresh against the new resources.
-            MessagingCenter.Send(Current, "ThemeChange");
+            MessagingCenter.Send(Current, MCKey.ThemeChange);
         }
     }
 }

@@ -1,3 +1,4 @@
+using simaknext.Constants;
 using simaknext.Models;
 using simaknext.Services.BlobCache;
 using simaknext.Services.CloudMessaging;
@@ -136,7 +137,7 @@ namespace simaknext.ViewModels
                     var storedToken = await _cloudMessagingService.GetStoredToken();
                     await _cloudMessagingService
                         .RegisterToken(storedToken,
-                        "RALVEROMobileStudent",
+                        FirebaseApplication.Code,
                         Device.RuntimePlatform);
                 }
                 catch (Exception)

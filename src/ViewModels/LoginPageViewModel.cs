@@ -2,6 +2,7 @@ using System;
 using System.Threading.Tasks;
 using System.Windows.Input;
 using PropertyChanged;
+using simaknext.Constants;
 using simaknext.Services.Authentication;
 using simaknext.Services.Navigation;
 using Xamarin.Forms;
@@ -66,7 +67,7 @@ namespace simaknext.ViewModels
             await _navigationService.NavigateAsync("MainDashboard", true);
             await Task.Delay(100);
             // for notification. It will prevent navigation error.
-            MessagingCenter.Send<Application>(App.Current, "NavigateFromNotification");
+            MessagingCenter.Send<Application>(App.Current, MCKey.NavigateFromNotification);
             // Login is dropped after the dashboard is pushed, so Back from the dashboard cannot
             // return to it.
             await _navigationService.RemovePageFromBackStackAsync("Login");
